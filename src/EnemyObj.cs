@@ -29,6 +29,7 @@ public class EnemyObj : MonoBehaviour {
 	public const int MOVE_TYPE_POS_B = 2;
 	public const int MOVE_TYPE_POS_C = 3;
 	public const int MOVE_TYPE_MOVING = 4;
+	public enum MOVE_TYPE { DROP = MOVE_TYPE_STOP }
 
 	public const int PARTICLE_LV_1 = 0;
 	public const int PARTICLE_LV_2 = 1;
