@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not Unity's code): the player loop, driven by the host. One call
-// of Frame is one frame: a tap first (OnMouseDown), then Start before an object's first Update,
-// Update, coroutines, animation clips, OnGUI, then the pending destroys. Prefabs built by the host
-// stay out of the scene. Instantiate copies a prefab's hierarchy as Unity does.
+// of Frame is one frame: Start for the new objects, a tap (OnMouseDown), then Start before an
+// object's first Update, Update, coroutines, animation clips, OnGUI, then the pending destroys.
+// Prefabs built by the host stay out of the scene. Instantiate copies a prefab's hierarchy.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -104,21 +104,15 @@ namespace UnityEngine
 			clock += Time.deltaTime;
 			Time.time = (float)clock;
 			Input.tap = tapScreenPoint;
+			// As in Unity, the objects made last frame start before the input events come.
+			StartNew();
 			Camera cam = Camera.main;
 			if (tapScreenPoint.HasValue && cam)
 			{
 				Collider2D hit = Physics2D.OverlapPoint(cam.ScreenToWorldPoint(tapScreenPoint.Value));
 				if (hit) Send(hit.gameObject, "OnMouseDown");
 			}
-			List<MonoBehaviour> behaviours = Behaviours();
-			foreach (MonoBehaviour mb in behaviours)
-			{
-				if (!mb.started && Alive(mb) && mb.enabled)
-				{
-					mb.started = true;
-					Call(mb, "Start", null);
-				}
-			}
+			StartNew();
 			foreach (MonoBehaviour mb in Behaviours())
 			{
 				if (mb.started && Alive(mb) && mb.enabled) Call(mb, "Update", null);
@@ -150,6 +144,18 @@ namespace UnityEngine
 				else i++;
 			}
 			Input.tap = null;
+		}
+
+		static void StartNew()
+		{
+			foreach (MonoBehaviour mb in Behaviours())
+			{
+				if (!mb.started && Alive(mb) && mb.enabled)
+				{
+					mb.started = true;
+					Call(mb, "Start", null);
+				}
+			}
 		}
 
 		internal static void Register(GameObject go)
