@@ -101,7 +101,7 @@ public class TargetMarkControl : MonoBehaviour
 				isFeverStart = false;
 				for (int i = 0; i < GameView.NUM_OF_MAX_TARGET; i++)
 				{
-					if (targetObj[i] == null)
+					if (targetObj[i] == null && !gameView.CheckEnemyConnectedTargetId(i))
 					{
 						MakeTarget(i, TargetMark.TARGET_TYPE_NOR);
 					}
@@ -164,16 +164,12 @@ public class TargetMarkControl : MonoBehaviour
 		{
 			type = APPEAR_TYPE_FEVER;
 		}
-		else if (!isBigBearDone && gameView.GetScore() >= GameView.BOSS_APPEAR_COUNT_1)
-		{
-			type = APPEAR_TYPE_BIG_BEAR;
-			isBigBearDone = true;
-		}
 		else
 		{
 			type = LotteryAppearType();
 		}
 		appearType = type;
+		isBigBearDone = isBigBearDone || type == APPEAR_TYPE_BIG_BEAR;
 		isWaveOpen = true;
 
 		switch (type)
@@ -264,6 +260,11 @@ public class TargetMarkControl : MonoBehaviour
 			types[num++] = APPEAR_TYPE_ORDER;
 			types[num++] = APPEAR_TYPE_MOVING;
 			types[num++] = APPEAR_TYPE_BALLOON;
+		}
+		// ビッグベアは1ラウンドに1回
+		if (score >= GameView.BOSS_APPEAR_COUNT_1 && !isBigBearDone)
+		{
+			types[num++] = APPEAR_TYPE_BIG_BEAR;
 		}
 
 		int pick = Random.Range(0, num);
