@@ -62,34 +62,32 @@ public class TargetMarkControl : MonoBehaviour
 
 	void Update ()
 	{
-		if (isFinish)
+		// ポーズ中と終了後は何もしない
+		if (isFinish || !isWorkTimer)
 		{
 			return;
 		}
 
-		if (isWorkTimer)
+		/* フェイントの後のターゲット */
+		if (feintTime >= 0)
 		{
-			/* フェイントの後のターゲット */
-			if (feintTime >= 0)
+			feintTime -= Time.deltaTime;
+			if (feintTime < 0)
 			{
-				feintTime -= Time.deltaTime;
-				if (feintTime < 0)
-				{
-					Destroy(fakeMarkObj);
-					PutNormalTarget(TargetMark.TARGET_TYPE_NOR, 3, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
-					isWaveOpen = true;
-				}
+				Destroy(fakeMarkObj);
+				PutNormalTarget(TargetMark.TARGET_TYPE_NOR, 3, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
+				isWaveOpen = true;
 			}
+		}
 
-			/* フィーバータイム */
-			if (isFever)
+		/* フィーバータイム */
+		if (isFever)
+		{
+			feverTime -= Time.deltaTime;
+			if (feverTime <= 0)
 			{
-				feverTime -= Time.deltaTime;
-				if (feverTime <= 0)
-				{
-					FinishFever();
-					return;
-				}
+				FinishFever();
+				return;
 			}
 		}
 
