@@ -83,14 +83,37 @@ public static class Scenes
 	}
 
 	// The objects and prefabs that both scenes have.
+	// The objects and prefabs that both scenes have. The fields named as a script's fields are
+	// filled into it by name (Fill), as the editor's serialization does.
 	class Common
 	{
 		public CGoogleAnalytics ga;
-		public GameObject nyango, spark, bulletHole, markBreak, fade, shoutText, result, countDownTimer, stopwatch, time, score;
-		public GameObject grayMask, tumbleweed, pauseBoard, pauseBack, bgmBtn, seBtn, helpBtn, creditBtn, helpPopup, helpPopup2, creditPopup;
-		public GameObject rankingBtn, profileBtn, semiBarrel, gerenukBarrel, tamaBarrel, valuationText;
-		public GameObject damageEffect, damageExplosion, spout, machinegun, explosion1, explosion2, explosion3, explosion4, splitParts, splitHead;
-		public GameObject muzzleFlash, ricochet, ricochet2, damageHole;
+		public GameObject nyangoPrefab, bulletHolePrefab, markBreakParticlePrefab, fadePrefab, shoutTextPrefab, resultPrefab;
+		public GameObject countDownTimerPrefab, stopwatchPrefab, timePrefab, scorePrefab, grayMaskPrefab, tumbleweedPrefab;
+		public GameObject pauseBoardPrefab, pauseBackBtnPrefab, soundBGMBtnPrefab, soundSEBtnPrefab, helpBtnPrefab, creditBtnPrefab;
+		public GameObject helpPopupPrefab, helpPopup2Prefab, creditPopupPrefab, rankingBtnPrefab, profileBtnPrefab;
+		public GameObject semiBarrelPrefab, gerenukBarrelPrefab, tamaBarrelPrefab, valuationTextPrefab;
+		public GameObject effectSparkPrefab, effectParticlePrefab, effectParticleSpoutPrefab, effectParticleMachinegunPrefab;
+		public GameObject effectParticleExplosion1Prefab, effectParticleExplosion2Prefab, effectParticleExplosion3Prefab, effectParticleExplosion4Prefab;
+		public GameObject damageExplosionPrefab, enemySplitPartsPrefab, enemySplitHeadPrefab, muzzleFlashPrefab;
+		public GameObject recochetsFlashPrefab, recochetsFlash2Prefab, damageHolePrefab;
+	}
+
+	// The tweet bear's parts, the same for both scenes' scripts.
+	class TweetParts
+	{
+		public CGoogleAnalytics ga;
+		public GameObject effectParticlePrefab, effectParticle2Prefab, tbSplitHeadPrefab, tbSplitBodyPrefab;
+	}
+
+	static T Fill<T>(T script, object source)
+	{
+		foreach (System.Reflection.FieldInfo f in source.GetType().GetFields())
+		{
+			System.Reflection.FieldInfo field = script.GetType().GetField(f.Name);
+			if (field != null) field.SetValue(script, f.GetValue(source));
+		}
+		return script;
 	}
 
 	static Common BuildCommon()
@@ -122,77 +145,73 @@ public static class Scenes
 		c.ga = new GameObject("GoogleAnalytics").AddComponent<CGoogleAnalytics>();
 		new GameObject("AdMobManager").AddComponent<AdMobManager>();
 
-		c.damageEffect = Particle("DamageEffect");
-		c.damageExplosion = Particle("DamageEffect_explosion");
-		c.spout = Particle("EffectSpout");
-		c.machinegun = Particle("EffectMachinegun");
-		c.explosion1 = Particle("Explosion1");
-		c.explosion2 = Particle("Explosion2");
-		c.explosion3 = Particle("Explosion3");
-		c.explosion4 = Particle("Explosion4");
-		c.splitParts = Body("SplitParts");
-		c.splitHead = Body("SplitHead");
-		c.muzzleFlash = Sprite("MuzzleFlash");
-		c.ricochet = Sprite("RicochetFlash");
-		c.ricochet2 = Sprite("RicochetFlash2");
-		c.damageHole = Sprite("DamageHole");
+		c.effectParticlePrefab = Particle("DamageEffect");
+		c.damageExplosionPrefab = Particle("DamageEffect_explosion");
+		c.effectParticleSpoutPrefab = Particle("EffectSpout");
+		c.effectParticleMachinegunPrefab = Particle("EffectMachinegun");
+		c.effectParticleExplosion1Prefab = Particle("Explosion1");
+		c.effectParticleExplosion2Prefab = Particle("Explosion2");
+		c.effectParticleExplosion3Prefab = Particle("Explosion3");
+		c.effectParticleExplosion4Prefab = Particle("Explosion4");
+		c.enemySplitPartsPrefab = Body("SplitParts");
+		c.enemySplitHeadPrefab = Body("SplitHead");
+		c.muzzleFlashPrefab = Sprite("MuzzleFlash");
+		c.recochetsFlashPrefab = Sprite("RicochetFlash");
+		c.recochetsFlash2Prefab = Sprite("RicochetFlash2");
+		c.damageHolePrefab = Sprite("DamageHole");
 
-		c.nyango = Box(Sprite(null, "Nyango", -4.5f, 1f), 0.5f, 2f);
-		c.nyango.AddComponent<Rigidbody2D>();
-		Anim(c.nyango, false, ("Nyango@Recoil", 0.2f, false));
-		Anim(Sprite(c.nyango, "Head", 0f, 0.6f), false, ("NyangoHead@Move", 1f, true));
-		Anim(Sprite(c.nyango, "LeftFoot", -0.1f, -0.8f), false, ("NyangoLeftFoot@Move", 0.5f, true));
-		Anim(Sprite(c.nyango, "RightFoot", 0.1f, -0.8f), false, ("NyangoRightFoot@Move", 0.5f, true));
-		Sprite(c.nyango, "Holster", 0f, -0.3f);
-		Sprite(c.nyango, "Hand", 0.2f, 0f);
-		NyangoObj no = c.nyango.AddComponent<NyangoObj>();
-		no.effectParticlePrefab = c.damageEffect;
-		no.effectParticle2Prefab = c.spout;
+		c.nyangoPrefab = Box(Sprite(null, "Nyango", -4.5f, 1f), 0.5f, 2f);
+		c.nyangoPrefab.AddComponent<Rigidbody2D>();
+		Anim(c.nyangoPrefab, false, ("Nyango@Recoil", 0.2f, false));
+		Anim(Sprite(c.nyangoPrefab, "Head", 0f, 0.6f), false, ("NyangoHead@Move", 1f, true));
+		Anim(Sprite(c.nyangoPrefab, "LeftFoot", -0.1f, -0.8f), false, ("NyangoLeftFoot@Move", 0.5f, true));
+		Anim(Sprite(c.nyangoPrefab, "RightFoot", 0.1f, -0.8f), false, ("NyangoRightFoot@Move", 0.5f, true));
+		Sprite(c.nyangoPrefab, "Holster", 0f, -0.3f);
+		Sprite(c.nyangoPrefab, "Hand", 0.2f, 0f);
+		NyangoObj no = Fill(c.nyangoPrefab.AddComponent<NyangoObj>(), c);
+		no.effectParticle2Prefab = c.effectParticleSpoutPrefab;
 		no.nyangoSplitHeadPrefab = Body("NyangoSplitHead");
 		no.nyangoSplitLFootPrefab = Body("NyangoSplitLFoot");
 		no.nyangoSplitRFootPrefab = Body("NyangoSplitRFoot");
 		no.nyangoWinPrefab = Sprite("NyangoWin");
-		no.muzzleFlashPrefab = c.muzzleFlash;
-		no.damageExplosionPrefab = c.damageExplosion;
-		no.damageHolePrefab = c.damageHole;
 
-		c.spark = Sprite("EffectSpark");
-		c.bulletHole = Sprite("BulletHole");
-		c.markBreak = Sprite("MarkBreakParticle");
-		c.fade = Sprite("BattleFade");
-		c.fade.AddComponent<Fade>();
-		c.shoutText = Sprite(null, "ShoutText", 0f, 1.5f);
-		c.result = Sprite("Result");
-		c.countDownTimer = Text(null, "CountDownTimer", 0f, 2.6f);
-		CountDownTimer cdt = c.countDownTimer.AddComponent<CountDownTimer>();
-		cdt.timeText = c.countDownTimer.GetComponent<TextMesh>();
+		c.effectSparkPrefab = Sprite("EffectSpark");
+		c.bulletHolePrefab = Sprite("BulletHole");
+		c.markBreakParticlePrefab = Sprite("MarkBreakParticle");
+		c.fadePrefab = Sprite("BattleFade");
+		c.fadePrefab.AddComponent<Fade>();
+		c.shoutTextPrefab = Sprite(null, "ShoutText", 0f, 1.5f);
+		c.resultPrefab = Sprite("Result");
+		c.countDownTimerPrefab = Text(null, "CountDownTimer", 0f, 2.6f);
+		CountDownTimer cdt = c.countDownTimerPrefab.AddComponent<CountDownTimer>();
+		cdt.timeText = c.countDownTimerPrefab.GetComponent<TextMesh>();
 		cdt.CountDownTextPrefab = Sprite(null, "CountDownText", 0f, 0.5f);
 		Anim(cdt.CountDownTextPrefab, false, ("CountDownText@FadeOut", 1f, false));
-		c.stopwatch = Engine.Prefab("Stopwatch");
-		c.stopwatch.AddComponent<Stopwatch>();
-		c.time = Text(null, "Time", 0f, 0f);
-		c.score = Text(null, "ResultScore", 0f, 0f);
-		Anim(c.score, false, ("ResultScore@Scaling", 0.5f, false));
-		c.grayMask = Sprite("GrayMask");
-		c.tumbleweed = Sprite("Tumbleweed");
-		c.valuationText = Sprite("ValuationText");
-		Sprite(c.valuationText, "Text", 0f, 0.5f);
+		c.stopwatchPrefab = Engine.Prefab("Stopwatch");
+		c.stopwatchPrefab.AddComponent<Stopwatch>();
+		c.timePrefab = Text(null, "Time", 0f, 0f);
+		c.scorePrefab = Text(null, "ResultScore", 0f, 0f);
+		Anim(c.scorePrefab, false, ("ResultScore@Scaling", 0.5f, false));
+		c.grayMaskPrefab = Sprite("GrayMask");
+		c.tumbleweedPrefab = Sprite("Tumbleweed");
+		c.valuationTextPrefab = Sprite("ValuationText");
+		Sprite(c.valuationTextPrefab, "Text", 0f, 0.5f);
 
-		c.pauseBoard = Sprite("PauseBoard");
-		Anim(c.pauseBoard, true, ("PauseBoard@MoveIn", 0.5f, false));
-		c.bgmBtn = Box(Sprite(null, "BGMButton", -1.5f, 1f), 2f, 0.8f);
-		c.seBtn = Box(Sprite(null, "SEButton", 1.5f, 1f), 2f, 0.8f);
-		c.helpBtn = Box(Sprite(null, "HelpButton", -1.5f, 0f), 2f, 0.8f);
-		c.creditBtn = Box(Sprite(null, "CreditButton", 1.5f, 0f), 2f, 0.8f);
-		c.rankingBtn = Box(Sprite(null, "RankingButton", -1.5f, -1f), 2f, 0.8f);
-		c.profileBtn = Box(Sprite(null, "ProfileButton", 1.5f, -1f), 2f, 0.8f);
-		c.pauseBack = Box(Sprite(null, "OptionBackButton", -1.5f, -2f), 2f, 0.8f);
-		c.helpPopup = Popup("HelpPopup", "DispText_nor", "DispText_hard", "DispText_order", "DispText_fever", "DispText_fake");
-		c.helpPopup2 = Popup("HelpPopup2", "DispText_dynamite", "DispText_balloon", "DispText_bb");
-		c.creditPopup = Popup("CreditPopup", "DispText");
-		c.semiBarrel = Sprite("SemiBarrel");
-		c.gerenukBarrel = Sprite("GerenukBarrel");
-		c.tamaBarrel = Sprite("TamaBarrel");
+		c.pauseBoardPrefab = Sprite("PauseBoard");
+		Anim(c.pauseBoardPrefab, true, ("PauseBoard@MoveIn", 0.5f, false));
+		c.soundBGMBtnPrefab = Box(Sprite(null, "BGMButton", -1.5f, 1f), 2f, 0.8f);
+		c.soundSEBtnPrefab = Box(Sprite(null, "SEButton", 1.5f, 1f), 2f, 0.8f);
+		c.helpBtnPrefab = Box(Sprite(null, "HelpButton", -1.5f, 0f), 2f, 0.8f);
+		c.creditBtnPrefab = Box(Sprite(null, "CreditButton", 1.5f, 0f), 2f, 0.8f);
+		c.rankingBtnPrefab = Box(Sprite(null, "RankingButton", -1.5f, -1f), 2f, 0.8f);
+		c.profileBtnPrefab = Box(Sprite(null, "ProfileButton", 1.5f, -1f), 2f, 0.8f);
+		c.pauseBackBtnPrefab = Box(Sprite(null, "OptionBackButton", -1.5f, -2f), 2f, 0.8f);
+		c.helpPopupPrefab = Popup("HelpPopup", "DispText_nor", "DispText_hard", "DispText_order", "DispText_fever", "DispText_fake");
+		c.helpPopup2Prefab = Popup("HelpPopup2", "DispText_dynamite", "DispText_balloon", "DispText_bb");
+		c.creditPopupPrefab = Popup("CreditPopup", "DispText");
+		c.semiBarrelPrefab = Sprite("SemiBarrel");
+		c.gerenukBarrelPrefab = Sprite("GerenukBarrel");
+		c.tamaBarrelPrefab = Sprite("TamaBarrel");
 		return c;
 	}
 
@@ -212,31 +231,28 @@ public static class Scenes
 		return go;
 	}
 
-	static GameObject TwitterBear()
+	static GameObject TwitterBear<T>(Common c) where T : MonoBehaviour
 	{
-		return Box(Walker("TwitterBear", 3.4f, -2f, "Body"), 1f, 1.2f);
+		GameObject go = Box(Walker("TwitterBear", 3.4f, -2f, "Body"), 1f, 1.2f);
+		Fill(go.AddComponent<T>(), new TweetParts
+		{
+			ga = c.ga,
+			effectParticlePrefab = Sprite("TweetEffect"),
+			effectParticle2Prefab = c.effectParticleSpoutPrefab,
+			tbSplitHeadPrefab = Body("TwitterBearSplitHead"),
+			tbSplitBodyPrefab = Body("TwitterBearSplitBody"),
+		});
+		return go;
 	}
 
 	static void Enemy(EnemyObj e, Common c)
 	{
-		e.effectParticlePrefab = c.damageEffect;
-		e.effectParticleSpoutPrefab = c.spout;
-		e.effectParticleMachinegunPrefab = c.machinegun;
-		e.effectParticleExplosion1Prefab = c.explosion1;
-		e.effectParticleExplosion2Prefab = c.explosion2;
-		e.effectParticleExplosion3Prefab = c.explosion3;
-		e.effectParticleExplosion4Prefab = c.explosion4;
-		e.damageExplosionPrefab = c.damageExplosion;
-		e.enemySplitPartsPrefab = c.splitParts;
-		e.enemySplitHeadPrefab = c.splitHead;
+		Fill(e, c);
 		e.enemyShieldPrefab = Sprite("Shield");
 		e.breakShieldPrefab = Sprite("BreakShield");
 		e.breakShieldBPrefab = Sprite("BreakShieldB");
 		e.breakShieldRPrefab = Sprite("BreakShieldR");
 		e.breakShieldYPrefab = Sprite("BreakShieldY");
-		e.muzzleFlashPrefab = c.muzzleFlash;
-		e.recochetsFlashPrefab = c.ricochet;
-		e.recochetsFlash2Prefab = c.ricochet2;
 	}
 
 	static void BuildGameView()
@@ -251,17 +267,13 @@ public static class Scenes
 		GameObject bg = new GameObject("BackGround");
 		bg.AddComponent<SpriteRenderer>();
 		GameView gv = bg.AddComponent<GameView>();
-		gv.ga = c.ga;
-		gv.nyangoPrefab = c.nyango;
+		Fill(gv, c);
 
 		gv.bigBearPrefab = Box(Sprite(null, "BigBear", -0.5f, 6f), 2.4f, 3f);
 		gv.bigBearPrefab.AddComponent<Rigidbody2D>();
-		BigBearObj bb = gv.bigBearPrefab.AddComponent<BigBearObj>();
-		bb.effectParticlePrefab = c.damageEffect;
+		BigBearObj bb = Fill(gv.bigBearPrefab.AddComponent<BigBearObj>(), c);
 		bb.effectParticleLExplosionPrefab = Sprite("EffectLExplosion");
 		bb.effectParticleBlowoutPrefab = Sprite("EffectBlowout");
-		bb.damageHolePrefab = c.damageHole;
-		bb.damageExplosionPrefab = c.damageExplosion;
 		bb.enemySplitHeadPrefab = Body("BigBearSplitHead");
 		bb.enemySplitLFootPrefab = Body("BigBearSplitLFoot");
 		bb.enemySplitRFootPrefab = Body("BigBearSplitRFoot");
@@ -289,6 +301,7 @@ public static class Scenes
 
 		gv.targetControlPrefab = Engine.Prefab("TargetMarkControl");
 		TargetMarkControl tmc = gv.targetControlPrefab.AddComponent<TargetMarkControl>();
+		Fill(tmc, c);
 		tmc.targetMarkPrefab = target;
 		tmc.fakeMarkPrefab = Sprite("FakeMark");
 		tmc.fakeMarkPrefab.AddComponent<FakeMark>();
@@ -300,61 +313,27 @@ public static class Scenes
 		tmc.timeRecoveryPrefab = Box(Sprite(null, "TimeRecovery", -3f, -1.5f), 0.8f, 1f);
 		Anim(tmc.timeRecoveryPrefab, true, ("TimeRecovery@Float", 5f, false));
 		tmc.timeRecoveryPrefab.AddComponent<TimeRecoveryObj>();
-		tmc.valuationTextPrefab = c.valuationText;
 
 		gv.bossBattlePrefab = Sprite("BossBattle");
-		gv.bulletHolePrefab = c.bulletHole;
-		gv.markBreakParticlePrefab = c.markBreak;
-		gv.fadePrefab = c.fade;
-		gv.shoutTextPrefab = c.shoutText;
 		gv.feverTextPrefab = Sprite(null, "FeverImageText", 0f, 1.5f);
 		gv.comboTextPrefab = Text(null, "ComboText", 2.5f, 2f);
 		gv.feverChainTextPrefab = Text(null, "FeverChainText", 2.5f, 2f);
-		gv.resultPrefab = c.result;
-		gv.countDownTimerPrefab = c.countDownTimer;
-		gv.stopwatchPrefab = c.stopwatch;
-		gv.timePrefab = c.time;
-		gv.scorePrefab = c.score;
-		gv.grayMaskPrefab = c.grayMask;
 		gv.resultBoardPrefab = Sprite(null, "ResultBoard", 0f, 0.5f);
 
 		gv.retryBtnPrefab = Button("RetryBtn", -1.5f, -2.2f);
-		RetryBtn retry = gv.retryBtnPrefab.AddComponent<RetryBtn>();
-		retry.effectSparkPrefab = c.spark;
-		retry.ga = c.ga;
+		Fill(gv.retryBtnPrefab.AddComponent<RetryBtn>(), c);
 		gv.backMenuBtnPrefab = Button("BackTitleBtn", 1.5f, -2.2f);
-		gv.backMenuBtnPrefab.AddComponent<BackTitleBtn>().effectSparkPrefab = c.spark;
-		gv.twitterBearPrefab = TwitterBear();
-		TwitterBearObj tb = gv.twitterBearPrefab.AddComponent<TwitterBearObj>();
-		tb.effectParticlePrefab = Sprite("TweetEffect");
-		tb.effectParticle2Prefab = c.spout;
-		tb.tbSplitHeadPrefab = Body("TwitterBearSplitHead");
-		tb.tbSplitBodyPrefab = Body("TwitterBearSplitBody");
-		tb.ga = c.ga;
+		Fill(gv.backMenuBtnPrefab.AddComponent<BackTitleBtn>(), c);
+		gv.twitterBearPrefab = TwitterBear<TwitterBearObj>(c);
 		gv.resultStarPrefab = Sprite(null, "ResultStar", -1.1f, -0.2f);
 		gv.levelNumberPrefab = Sprite(null, "LevelNumber", 1.5f, -0.2f);
 		gv.resultRankingBtnPrefab = Box(Sprite(null, "ResultRankingBtn", 0f, -2.2f), 1f, 0.8f);
 		gv.levelUpPopupPrefab = Popup("LevelUpPopup", "DispText");
 
-		gv.tumbleweedPrefab = c.tumbleweed;
 		gv.pauseBtnPrefab = Box(Sprite(null, "PauseBtn", 4f, 2.6f), 0.8f, 0.8f);
 		gv.pauseBtnPrefab.AddComponent<PauseBtn>();
-		gv.pauseBoardPrefab = c.pauseBoard;
-		gv.pauseBackBtnPrefab = c.pauseBack;
-		gv.soundBGMBtnPrefab = c.bgmBtn;
-		gv.soundSEBtnPrefab = c.seBtn;
-		gv.helpBtnPrefab = c.helpBtn;
-		gv.creditBtnPrefab = c.creditBtn;
 		gv.pauseBackTitleBtnPrefab = Button("PauseBackTitleBtn", 1.5f, -2f);
-		gv.pauseBackTitleBtnPrefab.AddComponent<PauseBackTitleBtn>().effectSparkPrefab = c.spark;
-		gv.helpPopupPrefab = c.helpPopup;
-		gv.helpPopup2Prefab = c.helpPopup2;
-		gv.creditPopupPrefab = c.creditPopup;
-		gv.rankingBtnPrefab = c.rankingBtn;
-		gv.profileBtnPrefab = c.profileBtn;
-		gv.semiBarrelPrefab = c.semiBarrel;
-		gv.gerenukBarrelPrefab = c.gerenukBarrel;
-		gv.tamaBarrelPrefab = c.tamaBarrel;
+		Fill(gv.pauseBackTitleBtnPrefab.AddComponent<PauseBackTitleBtn>(), c);
 	}
 
 	static void BuildDuelView()
@@ -373,23 +352,19 @@ public static class Scenes
 		GameObject bg = new GameObject("BackGround");
 		bg.AddComponent<SpriteRenderer>();
 		DuelView dv = bg.AddComponent<DuelView>();
-		dv.ga = c.ga;
-		dv.nyangoPrefab = c.nyango;
+		Fill(dv, c);
 
 		dv.bossBattlePrefab = Engine.Prefab("BossBattle");
 		BossBattle bb = dv.bossBattlePrefab.AddComponent<BossBattle>();
+		Fill(bb, c);
 		bb.targetPrefab = Box(Sprite("DuelTargetMark"), 1f, 0.9f);
 		Sprite(bb.targetPrefab, "Mark", 0f, 0f);
 		DuelTargetMark dtm = bb.targetPrefab.AddComponent<DuelTargetMark>();
 		dtm.breakTargetParticle = Sprite("BreakTargetParticle");
 		dtm.breakSparkParticle = Sprite("BreakSparkParticle");
 		bb.crossMarkPrefab = Sprite("CrossMark");
-		bb.shoutTextPrefab = c.shoutText;
 		bb.nyangoShotTimePrefab = Text(null, "NyangoShotTime", -1.5f, 2.2f);
 		bb.bossShotTimePrefab = Text(null, "BossShotTime", 1.5f, 2.2f);
-		bb.valuationTextPrefab = c.valuationText;
-		bb.stopwatchPrefab = c.stopwatch;
-		bb.timePrefab = c.time;
 		bb.duelAnimetionPrefab = Sprite("DuelAnimation");
 		bb.duelAnimetionPrefab.AddComponent<Animator>();
 		Sprite(Sprite(bb.duelAnimetionPrefab, "enemy", 1f, 0f), "image", 0f, 0f);
@@ -399,68 +374,21 @@ public static class Scenes
 		{
 			GameObject boss = Walker(bosses[i], 1.2f, 1f, "Body");
 			Anim(boss.transform.GetChild(0).gameObject, false, ("Boss@Recoil", 0.2f, false), ("Boss@RecoilLoop", 0.2f, true));
-			BossObj bo = boss.AddComponent<BossObj>();
-			bo.effectParticlePrefab = c.damageEffect;
-			bo.effectParticleSpoutPrefab = c.spout;
-			bo.effectParticleMachinegunPrefab = c.machinegun;
-			bo.effectParticleExplosion1Prefab = c.explosion1;
-			bo.effectParticleExplosion2Prefab = c.explosion2;
-			bo.effectParticleExplosion3Prefab = c.explosion3;
-			bo.effectParticleExplosion4Prefab = c.explosion4;
-			bo.damageExplosionPrefab = c.damageExplosion;
-			bo.enemySplitPartsPrefab = c.splitParts;
-			bo.enemySplitHeadPrefab = c.splitHead;
-			bo.muzzleFlashPrefab = c.muzzleFlash;
-			bo.recochetsFlashPrefab = c.ricochet;
-			bo.recochetsFlash2Prefab = c.ricochet2;
-			bo.damageHolePrefab = c.damageHole;
+			Fill(boss.AddComponent<BossObj>(), c);
 			bb.enemyPrefab[i] = boss;
 		}
 
-		dv.bulletHolePrefab = c.bulletHole;
-		dv.markBreakParticlePrefab = c.markBreak;
-		dv.fadePrefab = c.fade;
-		dv.shoutTextPrefab = c.shoutText;
-		dv.resultPrefab = c.result;
-		dv.countDownTimerPrefab = c.countDownTimer;
-		dv.stopwatchPrefab = c.stopwatch;
-		dv.timePrefab = c.time;
-		dv.scorePrefab = c.score;
-		dv.grayMaskPrefab = c.grayMask;
 		dv.resultBoardPrefab = Sprite(null, "DuelResultBoard", 0f, 0.5f);
 		dv.retryBtnPrefab = Button("DuelRetryBtn", -1.5f, -2.2f);
-		DuelRetryBtn retry = dv.retryBtnPrefab.AddComponent<DuelRetryBtn>();
-		retry.effectSparkPrefab = c.spark;
-		retry.ga = c.ga;
+		Fill(dv.retryBtnPrefab.AddComponent<DuelRetryBtn>(), c);
 		dv.backMenuBtnPrefab = Button("DuelBackTitleBtn", 1.5f, -2.2f);
-		dv.backMenuBtnPrefab.AddComponent<DuelBackTitleBtn>().effectSparkPrefab = c.spark;
-		dv.twitterBearPrefab = TwitterBear();
-		DuelTwitterBearObj tb = dv.twitterBearPrefab.AddComponent<DuelTwitterBearObj>();
-		tb.effectParticlePrefab = Sprite("TweetEffect");
-		tb.effectParticle2Prefab = c.spout;
-		tb.tbSplitHeadPrefab = Body("TwitterBearSplitHead");
-		tb.tbSplitBodyPrefab = Body("TwitterBearSplitBody");
-		tb.ga = c.ga;
+		Fill(dv.backMenuBtnPrefab.AddComponent<DuelBackTitleBtn>(), c);
+		dv.twitterBearPrefab = TwitterBear<DuelTwitterBearObj>(c);
 		dv.resultRankingBtnPrefab = Box(Sprite(null, "DuelResultRankingBtn", 0f, -2.2f), 1f, 0.8f);
-		dv.tumbleweedPrefab = c.tumbleweed;
 
 		dv.pauseBtnPrefab = Box(Sprite(null, "PauseBtn", 4f, 2.6f), 0.8f, 0.8f);
 		dv.pauseBtnPrefab.AddComponent<DuelPauseBtn>();
-		dv.pauseBoardPrefab = c.pauseBoard;
-		dv.pauseBackBtnPrefab = c.pauseBack;
-		dv.soundBGMBtnPrefab = c.bgmBtn;
-		dv.soundSEBtnPrefab = c.seBtn;
-		dv.helpBtnPrefab = c.helpBtn;
-		dv.creditBtnPrefab = c.creditBtn;
 		dv.pauseBackTitleBtnPrefab = Button("DuelPauseBackTitleBtn", 1.5f, -2f);
-		dv.pauseBackTitleBtnPrefab.AddComponent<DuelPauseBackTitleBtn>().effectSparkPrefab = c.spark;
-		dv.helpPopupPrefab = c.helpPopup;
-		dv.helpPopup2Prefab = c.helpPopup2;
-		dv.creditPopupPrefab = c.creditPopup;
-		dv.rankingBtnPrefab = c.rankingBtn;
-		dv.profileBtnPrefab = c.profileBtn;
-		dv.semiBarrelPrefab = c.semiBarrel;
-		dv.gerenukBarrelPrefab = c.gerenukBarrel;
-		dv.tamaBarrelPrefab = c.tamaBarrel;
+		Fill(dv.pauseBackTitleBtnPrefab.AddComponent<DuelPauseBackTitleBtn>(), c);
 	}
 }

@@ -104,7 +104,7 @@ namespace UnityEngine
 		public float length;
 		public bool loop;
 		public float speed = 1f;
-		public float time;
+		internal float time;
 		internal bool playing;
 	}
 
@@ -194,8 +194,6 @@ namespace UnityEngine
 		public bool mute;
 		public float volume = 1f;
 		private bool playing;
-
-		public bool isPlaying { get { return playing; } }
 
 		public void Play()
 		{

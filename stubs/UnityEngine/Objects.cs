@@ -33,8 +33,6 @@ namespace UnityEngine
 
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 
-		public override string ToString() { return name; }
-
 		public static Object Instantiate(Object original)
 		{
 			if (original is Component c)

@@ -12,7 +12,7 @@ namespace UnityEngine
 		public static float deltaTime { get { return timeScale / 60f; } }
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began }
 
 	public struct Touch
 	{
@@ -83,9 +83,7 @@ namespace UnityEngine
 	{
 		internal static readonly SortedDictionary<string, int> ints = new SortedDictionary<string, int>();
 
-		public static int GetInt(string key) { return GetInt(key, 0); }
-
-		public static int GetInt(string key, int defaultValue) { return ints.TryGetValue(key, out int v) ? v : defaultValue; }
+		public static int GetInt(string key) { return ints.TryGetValue(key, out int v) ? v : 0; }
 
 		public static void SetInt(string key, int value) { ints[key] = value; }
 
