@@ -249,4 +249,39 @@ public class WaveTests
 		Assert.Equal(time, p.Text("CountDownTimer(Clone)"));
 		Assert.True(p.Until(() => p.Find("ResultBoard(Clone)") != null, 6));
 	}
+
+	[Fact]
+	public void Draw_FollowsTheScoreAndNeverRepeatsAType()
+	{
+		using Play p = new Play("GameView", 9);
+		GameView gv = p.Find("BackGround").GetComponent<GameView>();
+		System.Collections.Generic.List<string> draws = new System.Collections.Generic.List<string>();
+		int before = -1, score = 0;
+		bool pending = false;
+		for (int frame = 0; frame < 40 * 60 && before != TargetMarkControl.APPEAR_TYPE_BIG_BEAR; frame++)
+		{
+			if (frame % 12 == 0 && Live(p) != null) p.Tap(Live(p));
+			else Engine.Frame(null);
+			if (pending)
+			{
+				int type = Control(p).GetAppearType();
+				draws.Add(type + "@" + score);
+				string seen = string.Join(" ", draws);
+				Assert.True(type != before, seen);
+				Assert.True(type <= TargetMarkControl.APPEAR_TYPE_MULTI || score >= TargetMarkControl.SCORE_APPEAR_LV_1 || type == TargetMarkControl.APPEAR_TYPE_FEVER, seen);
+				Assert.True(type == TargetMarkControl.APPEAR_TYPE_HARD || type == TargetMarkControl.APPEAR_TYPE_FAKE || type <= TargetMarkControl.APPEAR_TYPE_MULTI
+					|| score >= TargetMarkControl.SCORE_APPEAR_LV_2 || type == TargetMarkControl.APPEAR_TYPE_FEVER, seen);
+				Assert.True(type != TargetMarkControl.APPEAR_TYPE_FEINT, seen);
+				pending = false;
+				before = type;
+			}
+			if (gv.isNextWave)
+			{
+				pending = true;
+				before = Control(p).GetAppearType();
+				score = gv.GetScore();
+			}
+		}
+		Assert.True(draws.Count > 10, string.Join(" ", draws));
+	}
 }
