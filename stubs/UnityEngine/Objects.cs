@@ -35,10 +35,6 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original)
 		{
-			if (original is Component c)
-			{
-				return Engine.Clone(c.gameObject).GetComponent(c.GetType());
-			}
 			return Engine.Clone((GameObject)original);
 		}
 
