@@ -75,7 +75,7 @@ public class TargetMarkControl : MonoBehaviour
 			if (feintTime < 0)
 			{
 				Destroy(fakeMarkObj);
-				PutNormalTarget(TargetMark.TARGET_TYPE_NOR, 3, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
+				PutNormalTarget(TargetMark.TARGET_TYPE_NOR, EnemyObj.ENEMY_TYPE_NORMAL);
 				isWaveOpen = true;
 			}
 		}
@@ -132,11 +132,7 @@ public class TargetMarkControl : MonoBehaviour
 		if (isWaveOpen && IsWaveCleared())
 		{
 			isWaveOpen = false;
-			if (fakeMarkObj != null)
-			{
-				Destroy(fakeMarkObj);
-			}
-			ClearTargets(false);
+			ClearTargets(true);
 			gameView.isNextWave = true;
 		}
 	}
@@ -173,16 +169,16 @@ public class TargetMarkControl : MonoBehaviour
 		switch (type)
 		{
 			case APPEAR_TYPE_NORMAL:
-				PutNormalTarget(TargetMark.TARGET_TYPE_NOR, 3, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
+				PutNormalTarget(TargetMark.TARGET_TYPE_NOR, EnemyObj.ENEMY_TYPE_NORMAL);
 				break;
 			case APPEAR_TYPE_MULTI:
 				for (int i = Random.Range(2, 5); i > 0; i--)
 				{
-					PutNormalTarget(TargetMark.TARGET_TYPE_NOR, 3, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
+					PutNormalTarget(TargetMark.TARGET_TYPE_NOR, EnemyObj.ENEMY_TYPE_NORMAL);
 				}
 				break;
 			case APPEAR_TYPE_HARD:
-				PutNormalTarget(TargetMark.TARGET_TYPE_BARRAGE_3, EnemyObj.ENEMY_TYPE_SHIELD, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
+				PutNormalTarget(TargetMark.TARGET_TYPE_BARRAGE_3, EnemyObj.ENEMY_TYPE_SHIELD);
 				break;
 			case APPEAR_TYPE_ORDER:
 				{
@@ -199,12 +195,12 @@ public class TargetMarkControl : MonoBehaviour
 			case APPEAR_TYPE_FAKE:
 				for (int i = Random.Range(1, 3); i > 0; i--)
 				{
-					PutNormalTarget(TargetMark.TARGET_TYPE_NOR, 3, EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3));
+					PutNormalTarget(TargetMark.TARGET_TYPE_NOR, EnemyObj.ENEMY_TYPE_NORMAL);
 				}
 				MakeTarget(FreeSlot(), TargetMark.TARGET_TYPE_FAKE);
 				break;
 			case APPEAR_TYPE_MOVING:
-				PutNormalTarget(TargetMark.TARGET_TYPE_MOVING, EnemyObj.ENEMY_TYPE_MOVING + Random.Range(0, 2), EnemyObj.MOVE_TYPE_MOVING);
+				PutNormalTarget(TargetMark.TARGET_TYPE_MOVING, EnemyObj.ENEMY_TYPE_MOVING + Random.Range(0, 2));
 				break;
 			case APPEAR_TYPE_FEINT:
 				isWaveOpen = false;
@@ -279,9 +275,14 @@ public class TargetMarkControl : MonoBehaviour
 		return appearType;
 	}
 
-	/* ターゲットと、それに結びついた敵を出す */
-	private void PutNormalTarget(int targetType, int enemyType, int moveType)
+	/* ターゲットと、それに結びついた敵を出す(移動の敵以外は3か所のどこかへ歩いてくる) */
+	private void PutNormalTarget(int targetType, int enemyType)
 	{
+		int moveType = EnemyObj.MOVE_TYPE_MOVING;
+		if (enemyType < EnemyObj.ENEMY_TYPE_MOVING)
+		{
+			moveType = EnemyObj.MOVE_TYPE_POS_A + Random.Range(0, 3);
+		}
 		int slot = FreeSlot();
 		MakeTarget(slot, targetType);
 		gameView.InstanceEnemyGenerator(slot, enemyType, moveType);
