@@ -26,6 +26,8 @@ public static class Host
 				}
 				if (words.Length < 2) return false;
 				string name = line.Trim().Substring(4).Trim();
+				// A board's buttons come after its open animation: wait for the object up to a second.
+				for (int i = 0; i < 60 && GameObject.Find(name) == null; i++) Engine.Frame(null);
 				if (!Tap(name)) Engine.Print("host", "no active object named " + name);
 				return true;
 			case "show":

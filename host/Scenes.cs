@@ -201,6 +201,8 @@ public static class Scenes
 		Anim(c.pauseBoardPrefab, true, ("PauseBoard@MoveIn", 0.5f, false));
 		c.soundBGMBtnPrefab = Box(Sprite(null, "BGMButton", -1.5f, 1f), 2f, 0.8f);
 		c.soundSEBtnPrefab = Box(Sprite(null, "SEButton", 1.5f, 1f), 2f, 0.8f);
+		c.soundBGMBtnPrefab.AddComponent<SoundSwitchBtn>().isBGM = true;
+		c.soundSEBtnPrefab.AddComponent<SoundSwitchBtn>();
 		c.helpBtnPrefab = Box(Sprite(null, "HelpButton", -1.5f, 0f), 2f, 0.8f);
 		c.creditBtnPrefab = Box(Sprite(null, "CreditButton", 1.5f, 0f), 2f, 0.8f);
 		c.rankingBtnPrefab = Box(Sprite(null, "RankingButton", -1.5f, -1f), 2f, 0.8f);

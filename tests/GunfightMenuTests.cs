@@ -105,6 +105,29 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
+	public void G15_SoundButtonsTurnTheSoundsOffAndOn()
+	{
+		using Play p = Paused();
+		p.Tap("SEButton(Clone)");
+		p.Tap("BGMButton(Clone)");
+		p.Tap("OptionBackButton(Clone)");
+		Assert.True(p.Until(() => p.Find("PauseBtn(Clone)").collider2D.enabled, 2));
+		int from = p.Output.Length;
+		p.Tap("PauseBtn(Clone)");
+		Assert.DoesNotContain("[se]", p.Output.Substring(from));
+
+		p.Wait(0.6f);
+		p.Tap("SEButton(Clone)");
+		p.Tap("OptionBackButton(Clone)");
+		Assert.True(p.Until(() => p.Find("RetryBtn(Clone)") != null, 40));
+		from = p.Output.Length;
+		p.Tap("RetryBtn(Clone)");
+		p.Wait(1.1f);
+		Assert.Contains("[se] se12", p.Output.Substring(from));
+		Assert.DoesNotContain("[bgm] bgm", p.Output.Substring(from));
+	}
+
+	[Fact]
 	public void G16_TweetBearOpensTheTweetWithTheScore()
 	{
 		using Play p = ToResult();
