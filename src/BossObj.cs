@@ -601,9 +601,8 @@ public class BossObj : MonoBehaviour {
 
         if (isDoForse) {
             Vector3 pos = this.transform.position;
-            // The arguments go to AddForceAtPosition in (force, position) order. Here the boss
-            // position is the first argument and the leftward vector the second.
-            GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(pos.x, pos.y), Vector2.right * -30);
+            // A leftward force of 30, applied at the boss's own position.
+            GetComponent<Rigidbody2D>().AddForceAtPosition(Vector2.right * -30, new Vector2(pos.x, pos.y));
         }
     }
 

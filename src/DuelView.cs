@@ -949,7 +949,7 @@ public class DuelView : MonoBehaviour {
 	
 	// ポーズボタンの有効化/無効化
 	public void SetPauseBtnEnable(bool isEnable) {
-		GameObject backButton = GameObject.Find("PauseBackButton(Clone)");
+		GameObject backButton = GameObject.Find("OptionBackButton(Clone)");
 		GameObject bgmButton = GameObject.Find("BGMButton(Clone)");
 		GameObject seButton = GameObject.Find("SEButton(Clone)");
 		GameObject helpButton = GameObject.Find("HelpButton(Clone)");

@@ -514,9 +514,8 @@ public class EnemyObj : MonoBehaviour {
 	public void DoForceLose(){
 		if(isDoForse){
 			Vector3 pos = transform.position;
-			// The arguments are (force, position): the enemy's own coordinates are used as the
-			// force vector, and (-30, 0) as the point where it is applied.
-			rigidbody2D.AddForceAtPosition(new Vector2(pos.x , pos.y), Vector2.right * -30);
+			// A leftward force of 30, applied at the enemy's own position.
+			rigidbody2D.AddForceAtPosition(Vector2.right * -30, new Vector2(pos.x , pos.y));
 		}
 	}
 

@@ -42,7 +42,8 @@ public class FadeManager : SingletonMonoBehaviour<FadeManager>
 	
 	public void LoadLevel(string scene, float interval)
 	{
-		// Calling this again mid-fade starts a second coroutine. Both then write fadeAlpha.
+		// A call made while a fade runs is ignored, so only one coroutine writes fadeAlpha.
+		if (isFading) return;
 		StartCoroutine(TransScene(scene, interval));
 	}
 	

@@ -2117,7 +2117,7 @@ public class GameView : MonoBehaviour
 
     public void SetPauseBtnEnable(bool isEnable)
     {
-        GameObject backBtn = GameObject.Find("PauseBackButton(Clone)");
+        GameObject backBtn = GameObject.Find("OptionBackButton(Clone)");
         GameObject soundBGM = GameObject.Find("BGMButton(Clone)");
         GameObject soundSE = GameObject.Find("SEButton(Clone)");
         GameObject helpBtn = GameObject.Find("HelpButton(Clone)");

@@ -252,6 +252,8 @@ public class NyangoObj : MonoBehaviour {
 				transform.GetChild(i).GetComponent<SpriteRenderer>().enabled = true;
 			if(transform.GetChild(i).name == "RightFoot")
 				transform.GetChild(i).GetComponent<SpriteRenderer>().enabled = true;
+			if(transform.GetChild(i).name == "Head" || transform.GetChild(i).name == "Holster" || transform.GetChild(i).name == "Hand")
+				transform.GetChild(i).GetComponent<SpriteRenderer>().enabled = true;
 		}
 		charStatus = CHARA_STATUS_NONE;
 		isDoForse = false;

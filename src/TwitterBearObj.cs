@@ -35,8 +35,9 @@ public class TwitterBearObj : MonoBehaviour
 	{
 		SoundManager.Instance.PlaySE((int)SoundManager.SEList.SE_POPUP_YESNO);
 		
-		// Only the child sprites are hidden. The bear's own collider is left enabled until the
-		// bear is destroyed.
+		// The child sprites are hidden and the bear's own collider is disabled, so the bear
+		// breaks and the tweet opens once.
+		collider2D.enabled = false;
 		for(int i=0; i<transform.childCount; i++)
 		{
 			Transform child = transform.GetChild(i);

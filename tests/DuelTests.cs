@@ -33,7 +33,10 @@ public class DuelTests
 		using Play p = new Play("DuelView");
 		Assert.True(p.Until(() => p.Find("DuelTargetMark(Clone)") != null, 15));
 		Assert.EndsWith("text_fire_v2", p.Sprite("ShoutText(Clone)"));
+		BossObj beaten = p.All<BossObj>()[0];
 		p.Tap("DuelTargetMark(Clone)");
+		Assert.True(p.Until(() => beaten.rigidbody2D.force.x != 0, 6));
+		Assert.Equal(new Vector2(-30, 0), beaten.rigidbody2D.force);
 		Assert.True(p.Until(() => p.Text("Score") == "1", 6));
 		Assert.Equal(1, PlayerPrefs.GetInt("lb_boss_flag0"));
 		BossObj next = null;
@@ -131,6 +134,7 @@ public class DuelTests
 		p.Wait(1);
 		float x = boss.transform.position.x;
 		p.Tap("HelpButton(Clone)");
+		Assert.False(p.Find("OptionBackButton(Clone)").collider2D.enabled);
 		p.Tap("HelpPopup(Clone)");
 		p.Tap("HelpPopup2(Clone)");
 		p.Wait(0.6f);

@@ -77,6 +77,7 @@ public class GunfightMenuTests
 
 		p.Tap("HelpButton(Clone)");
 		Assert.Equal("Tap to destroy.", p.Text("DispText_nor"));
+		Assert.False(p.Find("OptionBackButton(Clone)").collider2D.enabled);
 		p.Tap("HelpPopup(Clone)");
 		Assert.Contains("time will be extended", p.Text("DispText_balloon"));
 		p.Wait(0.6f);
