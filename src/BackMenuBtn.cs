@@ -2,7 +2,8 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Menu button; a tap sets gv_step to 20 on the scene's GameView at once, with no delay.
+/// Menu button; a tap sets gv_step to GV_STEP_BACK_TITLE on the scene's GameView at once, with no
+/// delay.
 /// </summary>
 public class BackMenuBtn : MonoBehaviour
 {
@@ -28,7 +29,7 @@ public class BackMenuBtn : MonoBehaviour
     {
         if (gameView != null)
         {
-            gameView.gv_step = 20;
+            gameView.gv_step = GameView.GV_STEP_BACK_TITLE;
             SoundManager.Instance.PlaySE(12);
         }
     }

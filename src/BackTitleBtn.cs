@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// Title button; plays a press animation and spark, then after a delay sets gv_step to 20.
+/// Title button; plays a press animation and spark, then after a delay sets gv_step to GV_STEP_BACK_TITLE.
 /// </summary>
 public class BackTitleBtn : MonoBehaviour
 {
@@ -45,7 +45,7 @@ public class BackTitleBtn : MonoBehaviour
         gameObject.collider2D.enabled = false;
         yield return new WaitForSeconds (sec);
         if (gameView != null) {
-            gameView.gv_step = 20;
+            gameView.gv_step = GameView.GV_STEP_BACK_TITLE;
         }
     }
 }

@@ -52,9 +52,9 @@ public class DuelBackTitleBtn : MonoBehaviour
 		yield return new WaitForSeconds(sec);
 			
 		if(duelView != null) {
-			// Step 18 is only set once the delay has ended, so the vibrate animation and the
+			// DV_STEP_BACK_TITLE is only set once the delay has ended, so the vibrate animation and the
 			// sparkle can play first.
-			duelView.dv_step = 18;
+			duelView.dv_step = DuelView.DV_STEP_BACK_TITLE;
 		}
 	}
 }

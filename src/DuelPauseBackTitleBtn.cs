@@ -9,7 +9,7 @@ public class DuelPauseBackTitleBtn : MonoBehaviour
 {
 	/// <summary>
 	/// This works the same way as the result screen's back button, but it is shown from the pause
-	/// screen. It sets the same step, 18, after the same one-second delay.
+	/// screen. It sets the same step, DV_STEP_BACK_TITLE, after the same one-second delay.
 	/// </summary>
 	protected GameObject env;
 	private DuelView duelView;
@@ -51,7 +51,7 @@ public class DuelPauseBackTitleBtn : MonoBehaviour
 		yield return new WaitForSeconds(sec);
 			
 		if(duelView != null) {
-			duelView.dv_step = 18;
+			duelView.dv_step = DuelView.DV_STEP_BACK_TITLE;
 		}
 	}
 }

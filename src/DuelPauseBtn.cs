@@ -22,9 +22,9 @@ public class DuelPauseBtn : MonoBehaviour
 	{
 		if(duelView != null) {
 			
-			// Step 13 is only set when a DuelView was found. Without one, the tap does nothing and
+			// DV_STEP_PAUSE_INIT is only set when a DuelView was found. Without one, the tap does nothing and
 			// the button stays enabled.
-			duelView.dv_step = 13;
+			duelView.dv_step = DuelView.DV_STEP_PAUSE_INIT;
 			this.SetBtnEnable(false);
 			
 			//サウンドの再生

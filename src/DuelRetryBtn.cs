@@ -57,8 +57,8 @@ public class DuelRetryBtn : MonoBehaviour
 		yield return new WaitForSeconds(sec);
 			
 		if(duelView != null) {
-			// Step 0 restarts the duel. The banner is hidden at the same time.
-			duelView.dv_step = 0;
+			// DV_STEP_INIT restarts the duel. The banner is hidden at the same time.
+			duelView.dv_step = DuelView.DV_STEP_INIT;
 			
 			// 広告バナーを非表示
 			duelView.AdBannerDisp(false);

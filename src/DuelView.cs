@@ -330,9 +330,9 @@ public class DuelView : MonoBehaviour {
 			break;
 
 		case DV_STEP_BOSS_BATTLE:
-			// The frame loop stays in the boss battle step until BossBattle reports bb_step 13;
+			// The frame loop stays in the boss battle step until BossBattle reports BB_STEP_RESULT;
 			// this class never sets that value itself, so the change has to come from BossBattle.
-			if(bossBtl.GetComponent<BossBattle>().bb_step == 13) {
+			if(bossBtl.GetComponent<BossBattle>().bb_step == BossBattle.BB_STEP_RESULT) {
 				dv_step = DV_STEP_BOSS_BATTLE_END;
 			}
 			break;

@@ -593,8 +593,8 @@ public class GameView : MonoBehaviour
                 
             case GV_STEP_BOSS_BATTLE:
                 {/* バレルベアが出現した時の処理 */
-                    // The boss battle is treated as finished when its step reaches 13.
-                    if (bossBtl.GetComponent<BossBattle>().bb_step == 13)
+                    // The boss battle is treated as finished when its step reaches BB_STEP_RESULT.
+                    if (bossBtl.GetComponent<BossBattle>().bb_step == BossBattle.BB_STEP_RESULT)
                     {
                         gv_step = GV_STEP_BOSS_BATTLE_END;
                     }

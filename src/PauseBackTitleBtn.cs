@@ -53,9 +53,9 @@ public class PauseBackTitleBtn : MonoBehaviour {
 		// the one-second delay.
 		yield return new WaitForSeconds(sec);
 		if (this.gameView != null) {
-			// Step 20 is the game's back-to-title state; nothing changes if no BackGround object
+			// GV_STEP_BACK_TITLE is the game's back-to-title state; nothing changes if no BackGround object
 			// was found.
-			this.gameView.gv_step = 20;
+			this.gameView.gv_step = GameView.GV_STEP_BACK_TITLE;
 		}
 
 	}

@@ -25,14 +25,14 @@ public class PauseBtn : MonoBehaviour {
 	void OnMouseDown()
 	{
 		
-		// Taps only count while the game is in step 5; any other step ignores the button.
+		// Taps only count while the game is in GV_STEP_PLAY; any other step ignores the button.
 		if (this.gameView != null) {
 			
 			// メイン中はポーズボタン可能
-			if (this.gameView.gv_step == 5) {
+			if (this.gameView.gv_step == GameView.GV_STEP_PLAY) {
 
 				// ゲームポーズ開始
-				this.gameView.gv_step = 15;
+				this.gameView.gv_step = GameView.GV_STEP_PAUSE_INIT;
 
 				// ボタンを無効にする
 				this.SetBtnEnable (false);

@@ -62,9 +62,9 @@ public class RetryBtn : MonoBehaviour {
 
 		// 初期化ステータス処理へ
 		if (this.gameView != null) {
-			// Step 0 restarts from initialization; the banner is hidden only when a GameView was
+			// GV_STEP_INIT restarts from initialization; the banner is hidden only when a GameView was
 			// found.
-			this.gameView.gv_step = 0;
+			this.gameView.gv_step = GameView.GV_STEP_INIT;
 			this.gameView.AdBannerDisp(false);
 		}
 
