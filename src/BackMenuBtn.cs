@@ -30,7 +30,7 @@ public class BackMenuBtn : MonoBehaviour
         if (gameView != null)
         {
             gameView.gv_step = GameView.GV_STEP_BACK_TITLE;
-            SoundManager.Instance.PlaySE(12);
+            SoundManager.Instance.PlaySE((int)SoundManager.SEList.SE_TOUCH_TOP);
         }
     }
 

@@ -26,7 +26,7 @@ public class BackTitleBtn : MonoBehaviour
     {
         transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite = Resources.Load<Sprite> ("Image/UI/result_back_button_f2");
         transform.GetChild (0).gameObject.GetComponent<Animation>().Play ("Button@Vibrate");
-        SoundManager.Instance.PlaySE (12);
+        SoundManager.Instance.PlaySE ((int)SoundManager.SEList.SE_TOUCH_TOP);
         GameObject esObj = (GameObject)Instantiate (effectSparkPrefab);
         esObj.transform.position = transform.position;
         // Parenting the spark to the button makes it go away with the button, and the sorting

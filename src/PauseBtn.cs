@@ -38,7 +38,7 @@ public class PauseBtn : MonoBehaviour {
 				this.SetBtnEnable (false);
 
 				// SE
-				SoundManager.Instance.PlaySE (12);
+				SoundManager.Instance.PlaySE ((int)SoundManager.SEList.SE_TOUCH_TOP);
 
 			}
 

@@ -30,7 +30,7 @@ public class RetryBtn : MonoBehaviour {
 		// Reads child 0, so the prefab must keep the button graphic as its first child.
 		transform.GetChild (0).GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite> ("Image/UI/result_retry_button_f2");
 		transform.GetChild (0).gameObject.GetComponent<Animation> ().Play("Button@Vibrate");
-		SoundManager.Instance.PlaySE(12);
+		SoundManager.Instance.PlaySE((int)SoundManager.SEList.SE_TOUCH_TOP);
 		
 		GameObject spark = (GameObject)Instantiate(effectSparkPrefab);
 		spark.transform.position = this.transform.position;
