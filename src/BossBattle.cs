@@ -210,13 +210,13 @@ public class BossBattle : MonoBehaviour
 					selBoss = 0;
 					// The score-0 path skips LotteryBattleType, so isAppearFeint and feintPos keep
 					// their last values; this line only sets the single-target type.
-					battleType = 0;
+					battleType = BATTLE_TYPE_TARGET_1;
 
 					// 即挑む
 					GameObject.Find("Nyango(Clone)").GetComponent<NyangoObj>().HeadAnimationControl(true);
 					bossObj = (GameObject)Instantiate(enemyPrefab[selBoss]);
 					bossObj.GetComponent<BossObj>().SetInfo(selBoss);
-					bossObj.GetComponent<BossObj>().SetMoveType(1); /* 既に攻撃ポジションに立つ */
+					bossObj.GetComponent<BossObj>().SetMoveType(BossObj.MOVE_TYPE_BOSS_FIRST); /* 既に攻撃ポジションに立つ */
 
 					// レベル表示からスタート
 					bb_step = BB_STEP_READY;
@@ -235,7 +235,7 @@ public class BossBattle : MonoBehaviour
                 {
                     bossObj = (GameObject)Instantiate(enemyPrefab[selBoss]);
                     bossObj.GetComponent<BossObj>().SetInfo(selBoss);
-                    bossObj.GetComponent<BossObj>().SetMoveType(0);
+                    bossObj.GetComponent<BossObj>().SetMoveType(BossObj.MOVE_TYPE_BOSS);
 
                     // 入場してくる演出へ
                     bb_step = BB_STEP_BOSS_COME_IN;
@@ -344,8 +344,8 @@ public class BossBattle : MonoBehaviour
                         Destroy(duelAnimeObj);
                     }
 
-                    // Boss type 1 shows its target the moment play starts, with no random delay.
-                    if (bossObj.GetComponent<BossObj>().GetBossType() == 1)
+                    // Geoff shows his target the moment play starts, with no random delay.
+                    if (bossObj.GetComponent<BossObj>().GetBossType() == BossObj.BOSS_TYPE_GEOFF)
                     {
                         randAppearTime = 0;
                     }
@@ -670,9 +670,9 @@ public class BossBattle : MonoBehaviour
 				bossTargetObj[i] = (GameObject)Instantiate(targetPrefab);
 				bossTargetObj[i].GetComponent<DuelTargetMark>().SetTargetPos(i);
 				if (i == position) {
-					bossTargetObj[i].GetComponent<DuelTargetMark>().SetTargetType(0);
+					bossTargetObj[i].GetComponent<DuelTargetMark>().SetTargetType(DuelTargetMark.TARGET_TYPE_NOR);
 				} else {	
-					bossTargetObj[i].GetComponent<DuelTargetMark>().SetTargetType(1);
+					bossTargetObj[i].GetComponent<DuelTargetMark>().SetTargetType(DuelTargetMark.TARGET_TYPE_FAKE);
 				}
             }
 		} 
@@ -685,7 +685,7 @@ public class BossBattle : MonoBehaviour
 
 				bossTargetObj[position] = (GameObject)Instantiate(targetPrefab);
 				bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetPos(position);
-				bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetType(0);
+				bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetType(DuelTargetMark.TARGET_TYPE_NOR);
             }
 		}
 		// バトルタイプ: フェイントのみ生成
@@ -700,7 +700,7 @@ public class BossBattle : MonoBehaviour
 
 			bossTargetObj[position] = (GameObject)Instantiate(targetPrefab);
 			bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetPos(position);
-			bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetType(0);
+			bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetType(DuelTargetMark.TARGET_TYPE_NOR);
 
 		}
 		// バトルタイプ: ターゲットのみ生成
@@ -708,7 +708,7 @@ public class BossBattle : MonoBehaviour
 			
 			bossTargetObj[position] = (GameObject)Instantiate(targetPrefab);
 			bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetPos(position);
-			bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetType(0);
+			bossTargetObj[position].GetComponent<DuelTargetMark>().SetTargetType(DuelTargetMark.TARGET_TYPE_NOR);
 
 		}
 	}
@@ -725,7 +725,7 @@ public class BossBattle : MonoBehaviour
 		// reads its type to judge the tap.
 		bossTargetObj[feintPos] = (GameObject)Instantiate(targetPrefab);
 		bossTargetObj[feintPos].GetComponent<DuelTargetMark>().SetTargetPos(feintPos);
-		bossTargetObj[feintPos].GetComponent<DuelTargetMark>().SetTargetType(1);
+		bossTargetObj[feintPos].GetComponent<DuelTargetMark>().SetTargetType(DuelTargetMark.TARGET_TYPE_FAKE);
 	}
 
     //
@@ -740,7 +740,7 @@ public class BossBattle : MonoBehaviour
             if (obj == bossTargetObj[j])
             {
                 // フェイントマークの場合、判定NGとして「-2」を返す。この場合ゲームオーバー
-                if (bossTargetObj[j].GetComponent<DuelTargetMark>().GetTargetType() == 1)
+                if (bossTargetObj[j].GetComponent<DuelTargetMark>().GetTargetType() == DuelTargetMark.TARGET_TYPE_FAKE)
                 {
                     bossTargetObj[j].GetComponent<DuelTargetMark>().isEnable = false;
                     // Destroy is deferred to the end of the frame, so the object's transform can
@@ -758,7 +758,7 @@ public class BossBattle : MonoBehaviour
 
                 DispValuationTextTouchObj(bossTargetObj[j]);
                 // ターゲット有り→は「効果音」を鳴らして、「ターゲットを消滅させる」
-                if (bossTargetObj[j].GetComponent<DuelTargetMark>().GetTargetType() == 0)
+                if (bossTargetObj[j].GetComponent<DuelTargetMark>().GetTargetType() == DuelTargetMark.TARGET_TYPE_NOR)
                 {
                     bossTargetObj[j].GetComponent<DuelTargetMark>().TargetBreakParticle();
                     bossTargetObj[j].GetComponent<DuelTargetMark>().isEnable = false;
@@ -849,11 +849,11 @@ public class BossBattle : MonoBehaviour
             switch (tmp)
             {
                 case 0:
-                    boss_obj.charStatus = 4;
+                    boss_obj.charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
                     break;
 
                 case 1:
-                    boss_obj.charStatus = 6;
+                    boss_obj.charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
                     break;
             }
         }
@@ -882,16 +882,16 @@ public class BossBattle : MonoBehaviour
             switch (boss_lose_act)
             {
                 case 0:
-                    bossObj.GetComponent<BossObj>().SetStatus(2, 3);
+                    bossObj.GetComponent<BossObj>().SetStatus(BossObj.CHARA_STATUS_LOSE_FLYING_AWAY, BossObj.PARTICLE_LV_4);
                     break;
                 case 1:
-                    bossObj.GetComponent<BossObj>().SetStatus(3, 3);
+                    bossObj.GetComponent<BossObj>().SetStatus(BossObj.CHARA_STATUS_LOSE_DIG, BossObj.PARTICLE_LV_4);
                     break;
                 case 2:
-                    bossObj.GetComponent<BossObj>().SetStatus(4, 3);
+                    bossObj.GetComponent<BossObj>().SetStatus(BossObj.CHARA_STATUS_LOSE_CLASH, BossObj.PARTICLE_LV_4);
                     break;
                 case 3:
-                    bossObj.GetComponent<BossObj>().SetStatus(7, 3);
+                    bossObj.GetComponent<BossObj>().SetStatus(BossObj.CHARA_STATUS_LOSE_BEEHIVE, BossObj.PARTICLE_LV_4);
                     break;
             }
         }
@@ -910,7 +910,7 @@ public class BossBattle : MonoBehaviour
         {
             bossObj.GetComponent<BossObj>().ChangeWinPose();
 
-            if (bossObj.GetComponent<BossObj>().GetBossType() != 1)
+            if (bossObj.GetComponent<BossObj>().GetBossType() != BossObj.BOSS_TYPE_GEOFF)
             {
                 bossObj.GetComponent<BossObj>().ChangeShotAction();
             }
@@ -1187,7 +1187,7 @@ public class BossBattle : MonoBehaviour
         subTime += (float)subTime_rand / 1000.0f;
 
         // ３つターゲットは少し時間追加
-        if (battleType == 3)
+        if (battleType == BATTLE_TYPE_TARGET_3)
         {
             subTime += TARGET_3_TIME_ADD;
         }

@@ -615,32 +615,32 @@ public class BossObj : MonoBehaviour {
         mfObj.transform.parent = this.transform;
 
         switch (bossType) {
-            case 0:
+            case BOSS_TYPE_BOB:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite =
                                                                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Bob/bob_shoot");
                 mfObj.transform.position = new Vector3(this.transform.position.x - 1.05f, this.transform.position.y - 0.17f, -1);
                 break;
-            case 1:
+            case BOSS_TYPE_GEOFF:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite =
                                                                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Geoff/geoff_shoot");
                 mfObj.transform.position = new Vector3(this.transform.position.x - 1.25f, this.transform.position.y - 0.27f, -1);
                 break;
-            case 2:
+            case BOSS_TYPE_GORDON:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite =
                                                                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Gordon/gordon_shoot");
                 mfObj.transform.position = new Vector3(this.transform.position.x - 1.1f, this.transform.position.y - 0.05f, -1);
                 break;
-            case 3:
+            case BOSS_TYPE_MEXICO:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite =
                                                                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Mexico/mexico_shoot");
                 mfObj.transform.position = new Vector3(this.transform.position.x - 1.2f, this.transform.position.y, -1);
                 break;
-            case 4:
+            case BOSS_TYPE_SPIDER:
                 // The spider keeps its current sprite and only gets the flash, placed higher than
                 // for the other bosses.
                 mfObj.transform.position = new Vector3(this.transform.position.x - 1.28f, this.transform.position.y + 0.41f, -1);
                 break;
-            case 5:
+            case BOSS_TYPE_CACTUS:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite =
                                                                 Resources.Load<Sprite>("Image/Charactor/Duel_Boss/SabotenKuma/saboten_shoot");
                 mfObj.transform.position = new Vector3(this.transform.position.x - 1.1f, this.transform.position.y - 0.12f, -1);
@@ -670,27 +670,27 @@ public class BossObj : MonoBehaviour {
     public void ChangeLosePoseClash() {
 
         switch (bossType) {
-            case 0:
+            case BOSS_TYPE_BOB:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = 
                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Bob/bob_died");
                 break;
-            case 1:
+            case BOSS_TYPE_GEOFF:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = 
                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Geoff/geoff_died");
                 break;
-            case 2:
+            case BOSS_TYPE_GORDON:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = 
                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Gordon/gordon_died");
                 break;
-            case 3:
+            case BOSS_TYPE_MEXICO:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = 
                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Mexico/mexico_died");
                 break;
-            case 4:
+            case BOSS_TYPE_SPIDER:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = 
                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/Spider/kumo_died");
                 break;
-            case 5:
+            case BOSS_TYPE_CACTUS:
                 this.transform.GetChild(0).gameObject.GetComponent<SpriteRenderer>().sprite = 
                     Resources.Load<Sprite>("Image/Charactor/Duel_Boss/SabotenKuma/saboten_died");
                 break;
@@ -711,7 +711,7 @@ public class BossObj : MonoBehaviour {
         // Rigidbody2D. ObjDestroy removes it.
         espObj = (GameObject)Instantiate(enemySplitPartsPrefab);
         switch (bossType) {
-            case 0:
+            case BOSS_TYPE_BOB:
                 espObj.transform.position = new Vector3(this.transform.position.x + 0.4f, this.transform.position.y, 0);
                 break;
             default:

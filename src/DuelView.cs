@@ -661,11 +661,11 @@ public class DuelView : MonoBehaviour {
 		rnd = 1;
 		switch(rnd) {
 			case 0:
-				nyangoObj.GetComponent<NyangoObj>().charStatus = 4;
+				nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
 				break;
 			
 			case 1:
-				nyangoObj.GetComponent<NyangoObj>().charStatus = 5;
+				nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_EXPLOSION;
 				break;
 		}
 
@@ -719,7 +719,7 @@ public class DuelView : MonoBehaviour {
 	public void WinnerAction() {
 		if(isWin) {
 			// 勝者
-			nyangoObj.GetComponent<NyangoObj>().charStatus = 3;
+			nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_WIN_POSE;
 		}
 		else {
 			// 猫ちゃん次へ
@@ -738,11 +738,11 @@ public class DuelView : MonoBehaviour {
 			rnd = Random.Range(0,2);
 			switch(rnd) {
 				case 0:
-				nyangoObj.GetComponent<NyangoObj>().charStatus = 4;
+				nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
 				break;
 				
 				case 1:
-				nyangoObj.GetComponent<NyangoObj>().charStatus = 6;
+				nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
 				break;
 			}
 		}
@@ -1030,8 +1030,8 @@ public class DuelView : MonoBehaviour {
 			return;
 		}
 		if(isNyangoShot) {
-			// No Nyango shot time is shown for battle type 3.
-			if(bossBtl.GetComponent<BossBattle>().battleType == 3) {
+			// No Nyango shot time is shown for a three-target battle.
+			if(bossBtl.GetComponent<BossBattle>().battleType == BossBattle.BATTLE_TYPE_TARGET_3) {
 				//16連射
 				return;
 			}

@@ -563,7 +563,7 @@ public class GameView : MonoBehaviour
                         // Only appear types 0 to 6 raise the combo. Other types move to the next
                         // target without counting.
                         int appearType = tmControl.GetComponent<TargetMarkControl>().GetAppearType();
-                        if (appearType >= 0 && appearType <= 6)
+                        if (appearType >= TargetMarkControl.APPEAR_TYPE_NORMAL && appearType <= TargetMarkControl.APPEAR_TYPE_FEINT)
                         {
                             comboCnt = comboCnt + 1;
                             ChangeComboDispAreaColor(comboCnt);
@@ -1165,17 +1165,17 @@ public class GameView : MonoBehaviour
         ResetComboDispAreaColor();
         int nyangoLose = 4;
 
-        // The fixed value 1 always selects status 5.
+        // The fixed value 1 always selects CHARA_STATUS_LOSE_EXPLOSION.
         nyangoLose = 1;
         switch (nyangoLose)
         {
             case 0:
                 /* 通常負けの時 */
-                nyangoObj.GetComponent<NyangoObj>().charStatus = 4;
+                nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
                 break;
             case 1:
                 /* 頭打たれて負の時 */
-                nyangoObj.GetComponent<NyangoObj>().charStatus = 5;
+                nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_EXPLOSION;
                 break;
         }
 
@@ -1251,7 +1251,7 @@ public class GameView : MonoBehaviour
     public void TimerEnd()
     {
         shoutTextObj.GetComponent<SpriteRenderer>().renderer.enabled = true;
-        if (nyangoObj.GetComponent<NyangoObj>().charStatus >= 4)
+        if (nyangoObj.GetComponent<NyangoObj>().charStatus >= NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY)
         {
             /* テキスト「wasted」にしたいとき */
             shoutTextObj.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Image/TextImage/text_wasted");
@@ -1327,9 +1327,9 @@ public class GameView : MonoBehaviour
         {
             if (enemyObj[i] != null)
             {
-                // Existing enemies are given status 8 and unlinked (target id -1) before the big
-                // bear appears. Only one big bear is created.
-                enemyObj[i].GetComponent<EnemyObj>().SetStatus(8, 0);
+                // Existing enemies are given CHARA_STATUS_DEATH and unlinked (target id -1) before
+                // the big bear appears. Only one big bear is created.
+                enemyObj[i].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_DEATH, EnemyObj.PARTICLE_LV_1);
                 enemyObj[i].GetComponent<EnemyObj>().SetTargetId(-1);
             }
         }
@@ -1364,12 +1364,12 @@ public class GameView : MonoBehaviour
             if (enemyObj[i] == null)
             {
                 int type = 0;
-                if (enemyType == 3)
+                if (enemyType == EnemyObj.ENEMY_TYPE_NORMAL)
                 {
                     type = UnityEngine.Random.Range(0, 3);
                     enemyType = type;
                 }
-                if (enemyType == 8 || enemyType == 9)
+                if (enemyType == EnemyObj.ENEMY_TYPE_MOVING || enemyType == EnemyObj.ENEMY_TYPE_MOVING_B)
                 {
                     type = 4;
                 }
@@ -1379,7 +1379,7 @@ public class GameView : MonoBehaviour
                 enemyObj[i].GetComponent<EnemyObj>().SetTargetId(id);
                 // Types 5 to 7 get a shield layer from their slot index, so shields in different
                 // slots don't share a layer.
-                if (enemyType >= 5 && enemyType <= 7)
+                if (enemyType >= EnemyObj.ENEMY_TYPE_ORDER_B && enemyType <= EnemyObj.ENEMY_TYPE_ORDER_Y)
                 {
                     enemyObj[i].GetComponent<EnemyObj>().SetShieldLayer(i);
                 }
@@ -1427,11 +1427,11 @@ public class GameView : MonoBehaviour
             {
                 case 0:
                     /* 通常負けの時 */
-                    nango.charStatus = 4;
+                    nango.charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
                     break;
                 case 1:
                     /* 頭打たれて負の時 */
-                    nango.charStatus = 6;
+                    nango.charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
                     break;
             }
         }
@@ -1457,15 +1457,15 @@ public class GameView : MonoBehaviour
 				{
                     switch (enemyObj[i].GetComponent<EnemyObj>().GetEnemyType())
                     {
-                        case 8:
-                        case 9:
+                        case EnemyObj.ENEMY_TYPE_MOVING:
+                        case EnemyObj.ENEMY_TYPE_MOVING_B:
                             /* 動く目玉ターゲットを被弾 */
                             MovingEnemyLoseAction(i);
                             break;
-                        case 4:
-                        case 5:
-                        case 6:
-                        case 7:
+                        case EnemyObj.ENEMY_TYPE_SHIELD:
+                        case EnemyObj.ENEMY_TYPE_ORDER_B:
+                        case EnemyObj.ENEMY_TYPE_ORDER_R:
+                        case EnemyObj.ENEMY_TYPE_ORDER_Y:
                             /* 目玉の前に敵がいるのでヒットでシールド壊すよ */
                             ShieldEnemyLoseAction(i);
                             break;
@@ -1483,16 +1483,16 @@ public class GameView : MonoBehaviour
     /* 移動する目玉ターゲットを被弾 */
     public void MovingEnemyLoseAction(int targetId)
     {
-        // A random choice between status 2 and status 5, each with a particle scale based on the
-        // current score.
+        // A random choice between flying away and splitting, each with a particle scale based on
+        // the current score.
         int enemyLose = UnityEngine.Random.Range(0,2);
         switch (enemyLose)
         {
             case 0:
-                enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(2, CalcDamageParticleScale());
+                enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_FLYING_AWAY, CalcDamageParticleScale());
                 break;
             case 1:
-                enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(5, CalcDamageParticleScale());
+                enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_SPLIT, CalcDamageParticleScale());
                 break;
         }
     }
@@ -1501,23 +1501,23 @@ public class GameView : MonoBehaviour
     public void ShieldEnemyLoseAction(int targetId)
     {
         enemyObj[targetId].GetComponent<EnemyObj>().BreakShield();
-        enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(2, CalcDamageParticleScale());
+        enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_FLYING_AWAY, CalcDamageParticleScale());
     }
 
     public void NormalEnemyLoseAction(int targetId)
         {
-            // Picks one of three statuses, 2, 5 or 6.
+            // Picks one of three lose statuses: flying away, split or neck fly.
             int enemyLose = UnityEngine.Random.Range(0,3);
             switch( enemyLose )
             {
                 case 0:
-                    enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(2, CalcDamageParticleScale());
+                    enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_FLYING_AWAY, CalcDamageParticleScale());
                     break;
                 case 1:
-                    enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(5, CalcDamageParticleScale());
+                    enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_SPLIT, CalcDamageParticleScale());
                     break;
                 case 2:
-                    enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(6, CalcDamageParticleScale());
+                    enemyObj[targetId].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_NECK_FLY, CalcDamageParticleScale());
                     break;
             }
         }
@@ -1528,8 +1528,8 @@ public class GameView : MonoBehaviour
         {
             if (enemyObj[i] != null)
             {
-                // Only the first enemy with charStatus 0 shows the guard effect.
-                if (enemyObj[i].GetComponent<EnemyObj>().charStatus == 0)
+                // Only the first enemy with CHARA_STATUS_NONE shows the guard effect.
+                if (enemyObj[i].GetComponent<EnemyObj>().charStatus == EnemyObj.CHARA_STATUS_NONE)
                 {
                     enemyObj[i].GetComponent<EnemyObj>().DoGuardParticle();
                     return;
@@ -1542,18 +1542,18 @@ public class GameView : MonoBehaviour
     {
         for (int i = 0; i < NUM_OF_MAX_ENEMY; i++)
         {
-            // Enemies already dead are skipped. Shielded ones lose the shield and get status 2,
-            // the rest get status 5.
+            // Enemies already dead are skipped. Shielded ones lose the shield and fly away, the
+            // rest split.
             if (enemyObj[i] != null && !enemyObj[i].GetComponent<EnemyObj>().GetIsDead() )
             {
                 if (enemyObj[i].GetComponent<EnemyObj>().IsEnemyHavingShield())
                 {
                     enemyObj[i].GetComponent<EnemyObj>().BreakShield();
-                    enemyObj[i].GetComponent<EnemyObj>().SetStatus(2, CalcDamageParticleScale());
+                    enemyObj[i].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_FLYING_AWAY, CalcDamageParticleScale());
                 }
                 else
                 {
-                    enemyObj[i].GetComponent<EnemyObj>().SetStatus(5, CalcDamageParticleScale());
+                    enemyObj[i].GetComponent<EnemyObj>().SetStatus(EnemyObj.CHARA_STATUS_LOSE_SPLIT, CalcDamageParticleScale());
                 }
             }
         }
@@ -1565,8 +1565,8 @@ public class GameView : MonoBehaviour
         {
             if (enemyObj[i] != null )
             {
-                if (enemyObj[i].GetComponent<EnemyObj>().GetEnemyType() == 8 ||
-                    enemyObj[i].GetComponent<EnemyObj>().GetEnemyType() == 9)
+                if (enemyObj[i].GetComponent<EnemyObj>().GetEnemyType() == EnemyObj.ENEMY_TYPE_MOVING ||
+                    enemyObj[i].GetComponent<EnemyObj>().GetEnemyType() == EnemyObj.ENEMY_TYPE_MOVING_B)
                 {
                     enemyObj[i].GetComponent<EnemyObj>().ObjDestroy();
                 }
@@ -1605,7 +1605,7 @@ public class GameView : MonoBehaviour
     {
         if (bigBearObj != null)
         {
-            bigBearObj.GetComponent<BigBearObj>().SetStatus(2);
+            bigBearObj.GetComponent<BigBearObj>().SetStatus(BigBearObj.CHARA_STATUS_EXPAND);
         }
     }
 
@@ -1613,10 +1613,11 @@ public class GameView : MonoBehaviour
     {
         if (bigBearObj != null)
         {
-            // Damage applies only from status 0. A bear already damaged or broken is not changed.
-            if (bigBearObj.GetComponent<BigBearObj>().GetStatus() == 0)
+            // Damage applies only from CHARA_STATUS_NONE. A bear already damaged or broken is not
+            // changed.
+            if (bigBearObj.GetComponent<BigBearObj>().GetStatus() == BigBearObj.CHARA_STATUS_NONE)
             {
-                bigBearObj.GetComponent<BigBearObj>().SetStatus(1);
+                bigBearObj.GetComponent<BigBearObj>().SetStatus(BigBearObj.CHARA_STATUS_DAMAGE);
             }
         }
     }
@@ -1638,8 +1639,8 @@ public class GameView : MonoBehaviour
         // Appear types 7 and 9 are left untouched by the dynamite.
         switch (appearType)
         {
-            case 7:
-            case 9:
+            case TargetMarkControl.APPEAR_TYPE_FEVER:
+            case TargetMarkControl.APPEAR_TYPE_BIG_BEAR:
                 break;
             default:
                 tmControl.GetComponent<TargetMarkControl>().BreakAllTarget();
@@ -1746,17 +1747,17 @@ public class GameView : MonoBehaviour
     private void SetResultScore()
     {
         /* ゲーム後スコアを指定 */
-        scoreText[0] = (GameObject)Instantiate(scorePrefab);
-        scoreText[0].transform.position = new Vector3(0.55f,1.97f, -1);
-        scoreText[0].renderer.sortingLayerName = "PopupWin";
-        scoreText[0].renderer.sortingOrder = 2;
-        scoreText[0].GetComponent<Animation>().Play("ResultScore@Scaling");
-        scoreText[0].GetComponent<TextMesh>().text = score.ToString();
+        scoreText[SCORE] = (GameObject)Instantiate(scorePrefab);
+        scoreText[SCORE].transform.position = new Vector3(0.55f,1.97f, -1);
+        scoreText[SCORE].renderer.sortingLayerName = "PopupWin";
+        scoreText[SCORE].renderer.sortingOrder = 2;
+        scoreText[SCORE].GetComponent<Animation>().Play("ResultScore@Scaling");
+        scoreText[SCORE].GetComponent<TextMesh>().text = score.ToString();
 
-        scoreText[1] = (GameObject)Instantiate(scorePrefab);
-        scoreText[1].transform.position = new Vector3(0.55f, 1.01f, -1);
-        scoreText[1].renderer.sortingLayerName = "PopupWin";
-        scoreText[1].renderer.sortingOrder = 2;
+        scoreText[HISCORE] = (GameObject)Instantiate(scorePrefab);
+        scoreText[HISCORE].transform.position = new Vector3(0.55f, 1.01f, -1);
+        scoreText[HISCORE].renderer.sortingLayerName = "PopupWin";
+        scoreText[HISCORE].renderer.sortingOrder = 2;
         // PlayerPrefs returns 0 when no hiscore is saved yet, so any positive score becomes the
         // first hiscore.
         int hiscore = PlayerPrefs.GetInt("hiscore");
@@ -1766,18 +1767,18 @@ public class GameView : MonoBehaviour
             PlayerPrefs.SetInt("hiscore", score);
             hiscore = score;
 
-            scoreText[1].GetComponent<Animation>().Play("ResultScore@Scaling");
+            scoreText[HISCORE].GetComponent<Animation>().Play("ResultScore@Scaling");
         }
         /* ランキングにスコアを送る */
         SendRankingScore(hiscore);
 
-        scoreText[1].GetComponent<TextMesh>().text = hiscore.ToString();
+        scoreText[HISCORE].GetComponent<TextMesh>().text = hiscore.ToString();
 
         /* トータルスコア表示 */
-        scoreText[2] = (GameObject)Instantiate(scorePrefab);
-        scoreText[2].transform.position = new Vector3(0.55f, 0.07f, -1);
-        scoreText[2].renderer.sortingLayerName = "PopupWin";
-        scoreText[2].renderer.sortingOrder = 2;
+        scoreText[TOTALSCORE] = (GameObject)Instantiate(scorePrefab);
+        scoreText[TOTALSCORE].transform.position = new Vector3(0.55f, 0.07f, -1);
+        scoreText[TOTALSCORE].renderer.sortingLayerName = "PopupWin";
+        scoreText[TOTALSCORE].renderer.sortingOrder = 2;
         int totalScore = PlayerPrefs.GetInt("totalscore");
         // The old level is taken before this round's score is added, so the level-up check below
         // compares before and after. This call also writes "playerlv".
@@ -1790,7 +1791,7 @@ public class GameView : MonoBehaviour
         }
 
         PlayerPrefs.SetInt("totalscore", totalScore);
-        scoreText[2].GetComponent<TextMesh>().text = totalScore.ToString();
+        scoreText[TOTALSCORE].GetComponent<TextMesh>().text = totalScore.ToString();
 
         /* レベル計算 */
         int currentLv = CalcPlayerLevel(totalScore);
@@ -1803,7 +1804,7 @@ public class GameView : MonoBehaviour
         // Loads sprite font_0 to font_5 for the level number.
         levelNumber.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Image/NumberText/BigText/font_" + currentLv.ToString());
 
-        GameObject[] star = new GameObject[5];
+        GameObject[] star = new GameObject[PLAYER_LV_5];
         // The star array holds 5, which matches the highest level, 5. Each star is placed 0.56
         // units to the right of the one before.
         for (int i = 0; i < currentLv; i++)
@@ -2206,7 +2207,7 @@ public class GameView : MonoBehaviour
                     // gives 50 seconds. GetStartAddTime reads "playerlv", which is already saved
                     // by the time this runs.
                     child.GetComponent<TextMesh>().text = "Raise the level of " + lv + " !\n" +
-                                                          "The time limit extended to \n" + (30f + GetStartAddTime()) + " seconds.";
+                                                          "The time limit extended to \n" + (CountDownTimer.START_TIME + GetStartAddTime()) + " seconds.";
                 }
             }
         }

@@ -379,7 +379,7 @@ public class NyangoObj : MonoBehaviour {
 					transform.GetChild(i).GetComponent<SpriteRenderer>().enabled = true;
 			}
 			HeadAnimationControl(true);
-			shotPose = 0;
+			shotPose = SHOT_POSE_NONE;
 			notActCnt = 0;
 		}
 	}
