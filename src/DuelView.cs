@@ -500,9 +500,7 @@ public class DuelView : MonoBehaviour {
 								Transform childObj = helpPopupObj.transform.GetChild(i);
 								if(childObj.GetComponent<TextMesh>() != null) {
 									childObj.renderer.sortingLayerName = "PopupWin";
-									// The text sorting order is the number 13, the value of
-									// DV_STEP_PAUSE_INIT, not a step change.
-									childObj.renderer.sortingOrder = DV_STEP_PAUSE_INIT;
+									childObj.renderer.sortingOrder = 13;
 									if(childObj.name.Equals("DispText_nor")) {
 										childObj.GetComponent<TextMesh>().text = "Tap to destroy.";
 									}
@@ -537,7 +535,7 @@ public class DuelView : MonoBehaviour {
 							Transform childObj = creditPopupObj.transform.GetChild(i);
 							if(childObj.GetComponent<TextMesh>() != null) {
 								childObj.renderer.sortingLayerName = "PopupWin";
-								childObj.renderer.sortingOrder = DV_STEP_PAUSE_INIT;
+								childObj.renderer.sortingOrder = 13;
 								if(childObj.name.Equals("DispText")) {
 									childObj.GetComponent<TextMesh>().text = "[SOUND]\nDOVA-SYNDROME\n\n\n[STAFF]\nDIRECTION & PROGRAMING\nLannoren Telratra\nPLANNING & DESIGN\nDaltador Rennonia\nMOTION DESIGN\nZenvevel Cyvivio";
 								}
@@ -575,7 +573,7 @@ public class DuelView : MonoBehaviour {
 							Transform childObj = helpPopup2Obj.transform.GetChild(i);
 							if(childObj.GetComponent<TextMesh>() != null) {
 								childObj.renderer.sortingLayerName = "PopupWin";
-								childObj.renderer.sortingOrder = DV_STEP_PAUSE_INIT;
+								childObj.renderer.sortingOrder = 13;
 								if(childObj.name.Equals("DispText_dynamite")) {
 									childObj.GetComponent<TextMesh>().text = "Tap to destroy. \n(Game will be over if it \n hits Nyango.)";
 								}

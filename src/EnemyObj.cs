@@ -148,9 +148,8 @@ public class EnemyObj : MonoBehaviour {
 
 		switch (moveType) {
 		case MOVE_TYPE_POS_A:
-			// DISSAPEAR_START_TIME (1.5) is reused here as a distance, not a time. The enemy is
-			// shifted 1.5 right and then walks in to about 1 ± 0.15.
-			startPos = DISSAPEAR_START_TIME;
+			// The enemy is shifted 1.5 right and then walks in to about 1 ± 0.15.
+			startPos = 1.5f;
 			transform.position = new Vector3 (transform.position.x + startPos, transform.position.y, 0f);
 			// Range(-150, 150)/1000 jitters the stop point by up to ±0.15. For example, 1 + 0.12 =
 			// 1.12.
@@ -159,7 +158,7 @@ public class EnemyObj : MonoBehaviour {
 		case MOVE_TYPE_POS_B:
 			startPos = 2f;
 			transform.position = new Vector3 (transform.position.x + startPos, transform.position.y, 0f);
-			stopPos = DISSAPEAR_START_TIME + UnityEngine.Random.Range(-150f,150f)/1000f;
+			stopPos = 1.5f + UnityEngine.Random.Range(-150f,150f)/1000f;
 			break;
 		case MOVE_TYPE_POS_C:
 			startPos = 2.5f;

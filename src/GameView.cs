@@ -862,7 +862,7 @@ public class GameView : MonoBehaviour
                                         if (child.GetComponent<TextMesh>() != null)
                                         {
                                             child.renderer.sortingLayerName = "PopupWin";
-                                            child.renderer.sortingOrder = GV_STEP_RESULT_WAIT;
+                                            child.renderer.sortingOrder = 13;
                                             if (child.name.Equals("DispText_nor"))
                                             {
                                                 child.GetComponent<TextMesh>().text = "Tap to destroy.";
@@ -904,7 +904,7 @@ public class GameView : MonoBehaviour
                                         if (child.GetComponent<TextMesh>() != null)
                                         {
                                             child.renderer.sortingLayerName = "PopupWin";
-                                            child.renderer.sortingOrder = GV_STEP_RESULT_WAIT;
+                                            child.renderer.sortingOrder = 13;
                                             if (child.name.Equals("DispText"))
                                             {
                                                 child.GetComponent<TextMesh>().text = "[SOUND]\nDOVA-SYNDROME\n\n\n[STAFF]\nDIRECTION & PROGRAMING\n" +
@@ -953,7 +953,7 @@ public class GameView : MonoBehaviour
                                         if (child.GetComponent<TextMesh>() != null)
                                         {
                                             child.renderer.sortingLayerName = "PopupWin";
-                                            child.renderer.sortingOrder = GV_STEP_RESULT_WAIT;
+                                            child.renderer.sortingOrder = 13;
                                             if (child.name.Equals("DispText_dynamite"))
                                             {
                                                 child.GetComponent<TextMesh>().text = "Tap to destroy. \n(Game will be over if it \n hits Nyango.)";
@@ -2200,7 +2200,7 @@ public class GameView : MonoBehaviour
             if (child.GetComponent<TextMesh>() != null)
             {
                 child.renderer.sortingLayerName = "PopupWin";
-                child.renderer.sortingOrder = GV_STEP_RESULT_WAIT;
+                child.renderer.sortingOrder = 13;
                 if (child.name.Equals("DispText"))
                 {
                     // The shown limit is 30 seconds plus the level bonus. For example, level 3

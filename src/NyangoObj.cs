@@ -118,9 +118,9 @@ public class NyangoObj : MonoBehaviour {
 			nlta.z += 60f;
 			transform.eulerAngles = nlta;
 			// Integer Random.Range excludes its maximum, so this gives -100..-51 to the left and
-			// 50..99 upward. NO_ACTION_LIMIT here serves only as the bound 100.
+			// 50..99 upward.
 			rigidbody2D.AddForce(Vector2.right * Random.Range(-100,-50));
-			rigidbody2D.AddForce(Vector2.up * Random.Range(50,NO_ACTION_LIMIT));
+			rigidbody2D.AddForce(Vector2.up * Random.Range(50,100));
 			GameObject effect2FA = (GameObject)Instantiate(effectParticle2Prefab);
 			effect2FA.transform.parent = transform;
 			effect2FA.transform.position = new Vector3(transform.position.x, transform.position.y-0.15f,-1);
@@ -146,7 +146,7 @@ public class NyangoObj : MonoBehaviour {
 			nete.z -= Random.Range(-180,180);
 			transform.eulerAngles = nete;
 			rigidbody2D.AddForce(Vector2.right * Random.Range(-50,50));
-			rigidbody2D.AddForce(Vector2.up * Random.Range(NO_ACTION_LIMIT,200));
+			rigidbody2D.AddForce(Vector2.up * Random.Range(100,200));
 			
 			Vector2 v2 = Vector2.right;
 			v2.x = 0.5f;
@@ -166,7 +166,7 @@ public class NyangoObj : MonoBehaviour {
 			nete.z -= Random.Range(-180,180);
 			nhObj.transform.eulerAngles = nete;
 			nhObj.rigidbody2D.AddForce(Vector2.right * Random.Range(-50,50));
-			nhObj.rigidbody2D.AddForce(Vector2.up * Random.Range(NO_ACTION_LIMIT,200));
+			nhObj.rigidbody2D.AddForce(Vector2.up * Random.Range(100,200));
 
 			// left 生成して飛ばす
 			nlfObj = (GameObject)Instantiate(nyangoSplitLFootPrefab);
@@ -174,7 +174,7 @@ public class NyangoObj : MonoBehaviour {
 			nete.z -= Random.Range(-180,180);
 			nlfObj.transform.eulerAngles = nete;
 			nlfObj.rigidbody2D.AddForce(Vector2.right * Random.Range(-50,50));
-			nlfObj.rigidbody2D.AddForce(Vector2.up * Random.Range(NO_ACTION_LIMIT,200));
+			nlfObj.rigidbody2D.AddForce(Vector2.up * Random.Range(100,200));
 
 			// right 生成して飛ばす
 			nrfObj = (GameObject)Instantiate(nyangoSplitRFootPrefab);
@@ -182,7 +182,7 @@ public class NyangoObj : MonoBehaviour {
 			nete.z -= Random.Range(-180,180);
 			nrfObj.transform.eulerAngles = nete;
 			nrfObj.rigidbody2D.AddForce(Vector2.right * Random.Range(-50,50));
-			nrfObj.rigidbody2D.AddForce(Vector2.up * Random.Range(NO_ACTION_LIMIT,200));
+			nrfObj.rigidbody2D.AddForce(Vector2.up * Random.Range(100,200));
 			
 			charStatus = CHARA_STATUS_LOSE;
 			break;
