@@ -298,15 +298,15 @@ public class BigBearObj : MonoBehaviour
         for (int i = 0; i < NUM_OF_SPLIT_PATRS; i++)
         {
             if (bbspObj[i] != null)
-                 Destroy(bbspObj[i].gameObject);
+                 Destroy(bbspObj[i]);
         }
         if(bbpObj != null)
         {
-            Destroy(bbpObj.gameObject);
+            Destroy(bbpObj);
         }
         if(bbp2Obj != null)
         {
-            Destroy(bbp2Obj.gameObject);
+            Destroy(bbp2Obj);
         }
     }
 

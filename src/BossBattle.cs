@@ -295,7 +295,7 @@ public class BossBattle : MonoBehaviour
                 // アニメーションの再生速度を0にして止める
                 if (stepTimer.IsEnd()) 
                 {
-                    Animator anim = duelAnimeObj.GetComponent(typeof(Animator)) as Animator;
+                    Animator anim = duelAnimeObj.GetComponent<Animator>();
                     // Speed 0 holds the intro animation on its current frame until the random
                     // shutter delay ends.
                     anim.speed = 0;
@@ -315,7 +315,7 @@ public class BossBattle : MonoBehaviour
                 if (stepTimer.IsEnd())
                 {
                     // アニメーション再生スタート
-                    Animator anim = duelAnimeObj.GetComponent(typeof(Animator)) as Animator;
+                    Animator anim = duelAnimeObj.GetComponent<Animator>();
                     anim.speed = 1;
 
                     // テキスト文字変更
@@ -539,7 +539,7 @@ public class BossBattle : MonoBehaviour
                         // スコア加算
                         duelView.SetScore(1);
                         // 「敗北」のテキストを消す
-                        shoutTextObj.GetComponent<SpriteRenderer>().renderer.enabled = false;
+                        shoutTextObj.renderer.enabled = false;
                     }
                     else
                     {
@@ -551,7 +551,7 @@ public class BossBattle : MonoBehaviour
                         }
 
                         // 「敗北」のテキストを表示
-                        shoutTextObj.GetComponent<SpriteRenderer>().renderer.enabled = true;
+                        shoutTextObj.renderer.enabled = true;
                         shoutTextObj.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Image/TextImage/text_wasted");
                     }
 
@@ -839,21 +839,19 @@ public class BossBattle : MonoBehaviour
         if (!isWin)
         {
             // にゃんごの敗北演出
-            GameObject badParticle = GameObject.Find("Nyango(Clone)");
-            NyangoObj boss_obj = badParticle.GetComponent<NyangoObj>();
+            GameObject nyango = GameObject.Find("Nyango(Clone)");
+            NyangoObj nyangoObj = nyango.GetComponent<NyangoObj>();
 
-            int tmp = 4;
-            // The draw overwrites the initial 4, so only 0 or 1 is picked, setting charStatus to 4
-            // or 6.
-            tmp = Random.Range(0, 2);
-            switch (tmp)
+            // Only 0 or 1 is drawn, so Nyango either flies away or is pierced.
+            int nyangoLose = Random.Range(0, 2);
+            switch (nyangoLose)
             {
                 case 0:
-                    boss_obj.charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
+                    nyangoObj.charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
                     break;
 
                 case 1:
-                    boss_obj.charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
+                    nyangoObj.charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
                     break;
             }
         }
@@ -1218,7 +1216,7 @@ public class BossBattle : MonoBehaviour
 	public bool LotteryFeint()
 	{
 		// Random.Range on ints excludes the upper bound, so feint is 0 to 99.
-		int feint = (int)Random.Range(0, 100);
+		int feint = Random.Range(0, 100);
 
 		// (100 - feint)% の確率でフェイントが出現
 		if (feint > FEINT_APPEAR_PARSENT) {
@@ -1238,9 +1236,7 @@ public class BossBattle : MonoBehaviour
 	{
         // With TARGET_RAND_TIME_AFTER_FAINT at 3.0 this is 3000, so the target follows the feint
         // after 0 to 2.999 s.
-        int tmp = (int)(TARGET_RAND_TIME_AFTER_FAINT * 1000);
-
-		int sub_time = Random.Range(0, tmp);
+		int sub_time = Random.Range(0, (int)(TARGET_RAND_TIME_AFTER_FAINT * 1000));
 
 		return (float)sub_time / 1000.0f;
 	}

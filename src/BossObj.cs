@@ -392,7 +392,7 @@ public class BossObj : MonoBehaviour {
 							angle3.y += 90;
 							epObj.transform.eulerAngles = angle3;
 
-							pos2 = new Vector3(this.transform.position.x - 0.15f, this.transform.position.y + 0.23f, 0); ;
+							pos2 = new Vector3(this.transform.position.x - 0.15f, this.transform.position.y + 0.23f, 0);
 							Vector3 angle4 = ep2Obj.transform.eulerAngles;
 							angle4.x -= 90;
 							angle4.y -= 90;
@@ -405,7 +405,7 @@ public class BossObj : MonoBehaviour {
 							angle5.y += 90;
 							epObj.transform.eulerAngles = angle5;
 
-							pos2 = new Vector3(this.transform.position.x + 0.25f, this.transform.position.y + 0.2f, 0); ;
+							pos2 = new Vector3(this.transform.position.x + 0.25f, this.transform.position.y + 0.2f, 0);
 							Vector3 angle6 = ep2Obj.transform.eulerAngles;
 							angle6.x -= 90;
 							angle6.y -= 270;
@@ -704,7 +704,7 @@ public class BossObj : MonoBehaviour {
     public void SplitPartsInstance() {
 
         if (espObj != null) {
-            Destroy(espObj.gameObject);
+            Destroy(espObj);
         }
 
         // The part is not parented to the boss, so it moves independently under its own
@@ -778,7 +778,7 @@ public class BossObj : MonoBehaviour {
     public void SplitHeadInstance() {
 
         if (espObj != null) {
-            Destroy(espObj.gameObject);
+            Destroy(espObj);
         }
 
         espObj = (GameObject)Instantiate(enemySplitHeadPrefab);
@@ -945,7 +945,7 @@ public class BossObj : MonoBehaviour {
         isDead = true;
 
         if (espObj != null) {
-            Destroy(espObj.gameObject);
+            Destroy(espObj);
         }
         Destroy(this.gameObject);
     }

@@ -160,8 +160,7 @@ public class CountDownTimer : MonoBehaviour {
         timer = timeLimit;
         // Truncated, so a limit of 45.5 takes the 45 case. Any other limit leaves cdTextShowTime
         // unchanged.
-        int i = (int)timeLimit;
-        switch (i)
+        switch ((int)timeLimit)
         {
             case 30:
                 cdTextShowTime = 21;

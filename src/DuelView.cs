@@ -166,8 +166,7 @@ public class DuelView : MonoBehaviour {
 		// The pause button starts disabled; it is enabled only from the pause menu's back action.
 		pauseBtnObj.GetComponent<DuelPauseBtn>().SetBtnEnable(false);
 
-		SoundManager sm = SoundManager.Instance;
-		sm.StopBGM();
+		SoundManager.Instance.StopBGM();
 	}
 
 	void Init() {
@@ -279,8 +278,7 @@ public class DuelView : MonoBehaviour {
 			isAppearBossTarget = false;			isWin = false;
 			isNextWave = true;
 			dv_step = DV_STEP_PLAY;
-			SoundManager sm = SoundManager.Instance;
-			sm.StopBGM();
+			SoundManager.Instance.StopBGM();
 			break;
 
 		case DV_STEP_READY_WAIT:
@@ -628,7 +626,7 @@ public class DuelView : MonoBehaviour {
 
 			// タイトルへ
 		case DV_STEP_BACK_TITLE:
-			SingletonMonoBehaviour<FadeManager>.Instance.LoadLevel("TitleView", 1.0f);
+			FadeManager.Instance.LoadLevel("TitleView", 1.0f);
 			
 			SoundManager.Instance.StopBGM();
 			
@@ -653,11 +651,9 @@ public class DuelView : MonoBehaviour {
 	}
 
 	public void SuddenDeath() {
-		int rnd = 4;
-		// rnd is overwritten with 1, so only the second case runs and charStatus is always set to
-		// 5.
-		rnd = 1;
-		switch(rnd) {
+		// nyangoLose is fixed at 1, so only the second case runs and Nyango always explodes.
+		int nyangoLose = 1;
+		switch(nyangoLose) {
 			case 0:
 				nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
 				break;
@@ -730,11 +726,10 @@ public class DuelView : MonoBehaviour {
 		}
 		else {
 			// 猫ちゃん撃たれる
-			int rnd = 4;
-			// Random.Range with integer bounds excludes the upper bound, so rnd is 0 or 1 and both
-			// cases can occur.
-			rnd = Random.Range(0,2);
-			switch(rnd) {
+			// Random.Range with integer bounds excludes the upper bound, so nyangoLose is 0 or 1 and
+			// both cases can occur.
+			int nyangoLose = Random.Range(0,2);
+			switch(nyangoLose) {
 				case 0:
 				nyangoObj.GetComponent<NyangoObj>().charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
 				break;

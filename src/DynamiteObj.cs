@@ -41,7 +41,7 @@ public class DynamiteObj : MonoBehaviour
             }
 
             // Animation ending means the fuse ran out.
-            if(GetComponent<Animation>().animation.isPlaying == false)
+            if(GetComponent<Animation>().isPlaying == false)
             {
                 DynamiteBreakParticle();
                 // gameView is used without a null check here, unlike in OnMouseDown.

@@ -586,7 +586,7 @@ public class EnemyObj : MonoBehaviour {
 		// Only one split piece exists at a time. Any earlier piece is destroyed first so Update
 		// keeps rotating and fading just this one.
 		if(espObj != null){
-			Destroy(espObj.gameObject);
+			Destroy(espObj);
 		}
 		// The piece is not parented to the enemy, so it moves on its own physics. ObjDestroy
 		// removes it explicitly.
@@ -664,7 +664,7 @@ public class EnemyObj : MonoBehaviour {
 
 	public void SplitHeadInstance (){
 		if(espObj != null){
-			Destroy(espObj.gameObject);
+			Destroy(espObj);
 		}
 		espObj = (GameObject)Instantiate(enemySplitHeadPrefab);
 		espObj.transform.position = new Vector3 (transform.position.x + 0.4f, transform.position.y, 0);
@@ -825,7 +825,7 @@ public class EnemyObj : MonoBehaviour {
 		// frame.
 		isDead = true;
 		if(espObj != null){
-			Destroy (espObj.gameObject);
+			Destroy (espObj);
 		}
 		Destroy (this.gameObject);
 

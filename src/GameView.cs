@@ -1163,10 +1163,8 @@ public class GameView : MonoBehaviour
     {
         comboCnt = 0;
         ResetComboDispAreaColor();
-        int nyangoLose = 4;
-
         // The fixed value 1 always selects CHARA_STATUS_LOSE_EXPLOSION.
-        nyangoLose = 1;
+        int nyangoLose = 1;
         switch (nyangoLose)
         {
             case 0:
@@ -1225,7 +1223,7 @@ public class GameView : MonoBehaviour
     {
         Stopwatch sWatch = stopwatchPrefab.GetComponent<Stopwatch>();
         sWatch.ChangeState(Stopwatch.StopwatchState.PLAY);
-        shoutTextObj.GetComponent<SpriteRenderer>().renderer.enabled = true;
+        shoutTextObj.renderer.enabled = true;
         shoutTextObj.GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Image/TextImage/text_finish_v2");
 
         GameObject fade = GameObject.Find("BattleFade(Clone)");
@@ -1250,7 +1248,7 @@ public class GameView : MonoBehaviour
     /// </summary>
     public void TimerEnd()
     {
-        shoutTextObj.GetComponent<SpriteRenderer>().renderer.enabled = true;
+        shoutTextObj.renderer.enabled = true;
         if (nyangoObj.GetComponent<NyangoObj>().charStatus >= NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY)
         {
             /* テキスト「wasted」にしたいとき */
@@ -1418,20 +1416,18 @@ public class GameView : MonoBehaviour
         }
         else
         {/* プレイヤーの負け演出 */
-            NyangoObj nango = nyangoObj.GetComponent<NyangoObj>();
-            int looseAnime = 4;
-            // The int Range picks 0 or 1, giving status 4 or 6. The starting value of 4 is always
-            // overwritten.
-            looseAnime = UnityEngine.Random.Range(0, 2);
+            NyangoObj nyango = nyangoObj.GetComponent<NyangoObj>();
+            // The int Range picks 0 or 1: Nyango either flies away or is pierced.
+            int looseAnime = UnityEngine.Random.Range(0, 2);
             switch (looseAnime)
             {
                 case 0:
                     /* 通常負けの時 */
-                    nango.charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
+                    nyango.charStatus = NyangoObj.CHARA_STATUS_LOSE_FLYING_AWAY;
                     break;
                 case 1:
                     /* 頭打たれて負の時 */
-                    nango.charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
+                    nyango.charStatus = NyangoObj.CHARA_STATUS_LOSE_DIG;
                     break;
             }
         }
@@ -1739,7 +1735,7 @@ public class GameView : MonoBehaviour
         // The shout text is hidden when the first point is scored.
         if (score == 1)
         {
-            shoutTextObj.GetComponent<SpriteRenderer>().renderer.enabled = false;
+            shoutTextObj.renderer.enabled = false;
         }
     }
     

@@ -335,13 +335,13 @@ public class NyangoObj : MonoBehaviour {
 				{
 					// Start sets the speed back to 1 and plays. Stop sets the speed to 0, which
 					// freezes the feet on their current frame instead of resetting them.
-					transform.GetChild(i).GetComponent<Animation>().animation["NyangoLeftFoot@Move"].speed = 1f;
+					transform.GetChild(i).GetComponent<Animation>()["NyangoLeftFoot@Move"].speed = 1f;
 					transform.GetChild(i).GetComponent<Animation>().Play();
 				}
 				
 				if(transform.GetChild(i).name == "RightFoot")
 				{
-					transform.GetChild(i).GetComponent<Animation>().animation["NyangoRightFoot@Move"].speed = 1f;
+					transform.GetChild(i).GetComponent<Animation>()["NyangoRightFoot@Move"].speed = 1f;
 					transform.GetChild(i).GetComponent<Animation>().Play();
 				}
 			}
@@ -352,12 +352,12 @@ public class NyangoObj : MonoBehaviour {
 			{
 				if(transform.GetChild(i).name == "LeftFoot")
 				{
-					transform.GetChild(i).GetComponent<Animation>().animation["NyangoLeftFoot@Move"].speed = 0f;
+					transform.GetChild(i).GetComponent<Animation>()["NyangoLeftFoot@Move"].speed = 0f;
 				}
 				
 				if(transform.GetChild(i).name == "RightFoot")
 				{
-					transform.GetChild(i).GetComponent<Animation>().animation["NyangoRightFoot@Move"].speed = 0f;
+					transform.GetChild(i).GetComponent<Animation>()["NyangoRightFoot@Move"].speed = 0f;
 				}
 			}
 		}

@@ -82,8 +82,8 @@ public class TwitterBearObj : MonoBehaviour
 		// 他ボタンの無効化
 		gameView.SetResultBtnEnable(false);
 		
-		Destroy(tbhObj.gameObject, 3.0f);
-		Destroy(tbbObj.gameObject, 3.0f);
+		Destroy(tbhObj, 3.0f);
+		Destroy(tbbObj, 3.0f);
 		
 		// ツイートベアの削除
 		Destroy(this.gameObject, 4.0f);

@@ -83,7 +83,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return trans; } }
-		public GameObject gameObject { get { return this; } }
 
 		internal void Attach(Component c)
 		{
@@ -93,7 +92,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 
-		public Component GetComponent(Type type)
+		internal Component GetComponent(Type type)
 		{
 			foreach (Component c in components)
 			{
@@ -135,7 +134,6 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D { get { return GetComponent<Rigidbody2D>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
 	}
 
 	public class Component : Object
@@ -147,7 +145,6 @@ namespace UnityEngine
 		public override string name { get { return owner.name; } set { owner.name = value; } }
 
 		public T GetComponent<T>() where T : Component { return owner.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return owner.GetComponent(type); }
 
 		public T GetComponentInParent<T>() where T : Component
 		{
@@ -164,7 +161,6 @@ namespace UnityEngine
 		public Rigidbody2D rigidbody2D { get { return owner.rigidbody2D; } }
 		public ParticleSystem particleSystem { get { return owner.particleSystem; } }
 		public Camera camera { get { return owner.camera; } }
-		public Animation animation { get { return owner.animation; } }
 
 		// Called on a copy made by Instantiate once its fields are copied.
 		internal virtual void Copied() { }
