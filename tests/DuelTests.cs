@@ -28,7 +28,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D1_DuelWonScoresAndTheNextBossWalksIn()
+	public void DuelWonScoresAndTheNextBossWalksIn()
 	{
 		using Play p = new Play("DuelView");
 		Assert.True(p.Until(() => p.Find("DuelTargetMark(Clone)") != null, 15));
@@ -47,7 +47,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D2_BattleTypesGrowWithTheScore()
+	public void BattleTypesGrowWithTheScore()
 	{
 		using Play p = new Play("DuelView", 5);
 		bool feintFirst = false, allFeints = false, three = false;
@@ -66,7 +66,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D3_TooSlowLosesAndShowsTheResult()
+	public void TooSlowLosesAndShowsTheResult()
 	{
 		using Play p = Lost();
 		Assert.EndsWith("text_wasted", p.Sprite("ShoutText(Clone)"));
@@ -81,7 +81,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D3_FeintTappedLosesWithACrossMark()
+	public void FeintTappedLosesWithACrossMark()
 	{
 		using Play p = new Play("DuelView", 1, () => PlayerPrefs.SetInt("dual_hiscore", 3));
 		WinUntil(p, 1);
@@ -101,7 +101,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D4_RetryStartsAgainFromBossZero()
+	public void RetryStartsAgainFromBossZero()
 	{
 		using Play p = Lost();
 		p.Tap("DuelRetryBtn(Clone)");
@@ -114,7 +114,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D4_BackToTitle()
+	public void BackToTitle()
 	{
 		using Play p = Lost();
 		p.Tap("DuelBackTitleBtn(Clone)");
@@ -124,7 +124,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D5_PauseDuringTheWalkIn()
+	public void PauseDuringTheWalkIn()
 	{
 		using Play p = new Play("DuelView");
 		WinUntil(p, 1);
@@ -155,7 +155,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D5_BackToTitleFromThePause()
+	public void BackToTitleFromThePause()
 	{
 		using Play p = new Play("DuelView");
 		WinUntil(p, 1);
@@ -168,7 +168,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void D6_TweetBear()
+	public void TweetBear()
 	{
 		using Play p = Lost();
 		p.Tap("TwitterBear(Clone)");

@@ -22,7 +22,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G13_RetryStartsANewRound()
+	public void RetryStartsANewRound()
 	{
 		using Play p = ToResult();
 		p.Tap("RetryBtn(Clone)");
@@ -42,7 +42,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G14_BackToTitleFromTheResult()
+	public void BackToTitleFromTheResult()
 	{
 		using Play p = ToResult(() => PlayerPrefs.SetInt("isLanguageJP", 1));
 		p.Tap("BackTitleBtn(Clone)");
@@ -56,7 +56,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G14_BackToTitleFromThePause()
+	public void BackToTitleFromThePause()
 	{
 		using Play p = Paused();
 		p.Tap("PauseBackTitleBtn(Clone)");
@@ -66,7 +66,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G15_PauseMenuHoldsThePlayAndGoesBack()
+	public void PauseMenuHoldsThePlayAndGoesBack()
 	{
 		using Play p = Paused();
 		string time = p.Text("CountDownTimer(Clone)");
@@ -106,7 +106,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G15_SoundButtonsTurnTheSoundsOffAndOn()
+	public void SoundButtonsTurnTheSoundsOffAndOn()
 	{
 		using Play p = Paused();
 		p.Tap("SEButton(Clone)");
@@ -129,7 +129,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G16_TweetBearOpensTheTweetWithTheScore()
+	public void TweetBearOpensTheTweetWithTheScore()
 	{
 		using Play p = ToResult();
 		p.Tap("TwitterBear(Clone)");
@@ -141,7 +141,7 @@ public class GunfightMenuTests
 	}
 
 	[Fact]
-	public void G17_SavedStagePicksBackgroundAndFeintLottery()
+	public void SavedStagePicksBackgroundAndFeintLottery()
 	{
 		using (Play p = new Play("GameView", 2, () => PlayerPrefs.SetInt("selEnemy", 2)))
 		{

@@ -21,7 +21,7 @@ public class GunfightTests
 	}
 
 	[Fact]
-	public void G1_RoundStartsWithWalkInReadyFireAndCountdown()
+	public void RoundStartsWithWalkInReadyFireAndCountdown()
 	{
 		using Play p = new Play("GameView", 1, () => PlayerPrefs.SetInt("playerlv", 1));
 		p.Wait(0.1f);
@@ -37,7 +37,7 @@ public class GunfightTests
 	}
 
 	[Fact]
-	public void G2_HitTargetDownsItsEnemyScoresAndCombos()
+	public void HitTargetDownsItsEnemyScoresAndCombos()
 	{
 		using Play p = new Play("GameView");
 		Assert.True(p.Until(() => Live(p) != null, 10));
@@ -54,7 +54,7 @@ public class GunfightTests
 	}
 
 	[Fact]
-	public void G5_FakeTargetIsSuddenDeath()
+	public void FakeTargetIsSuddenDeath()
 	{
 		using Play p = new Play("GameView");
 		TargetMark fake = null;
@@ -67,7 +67,7 @@ public class GunfightTests
 	}
 
 	[Fact]
-	public void G12_TimeUpShowsResultSavesScoresAndLevelsUp()
+	public void TimeUpShowsResultSavesScoresAndLevelsUp()
 	{
 		using Play p = new Play("GameView", 1, () => PlayerPrefs.SetInt("totalscore", 99));
 		Assert.True(p.Until(() => Live(p) != null, 10));

@@ -35,7 +35,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G3_HardTargetTakesThreeTaps()
+	public void HardTargetTakesThreeTaps()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_HARD, 1);
 		TargetMark hard = Live(p);
@@ -58,7 +58,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G4_OrderTargetsBreakLeftToRight()
+	public void OrderTargetsBreakLeftToRight()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_ORDER, 6);
 		System.Collections.Generic.List<TargetMark> row = p.All<TargetMark>();
@@ -75,7 +75,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G6_MovingTargetIsShotOrEscapes()
+	public void MovingTargetIsShotOrEscapes()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_MOVING, 6);
 		TargetMark moving = Live(p);
@@ -95,7 +95,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G6_MovingTargetShot()
+	public void MovingTargetShot()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_MOVING, 6);
 		TargetMark moving = Live(p);
@@ -108,7 +108,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G7_FeintDecoyComesBeforeTheTarget()
+	public void FeintDecoyComesBeforeTheTarget()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_FEINT, 2, () => PlayerPrefs.SetInt("selEnemy", 2));
 		GameObject decoy = p.Find("FakeMark(Clone)");
@@ -124,7 +124,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G8_FeverTime()
+	public void FeverTime()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_FEVER, 6);
 		GameView gv = p.Find("BackGround").GetComponent<GameView>();
@@ -166,7 +166,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G9_DynamiteTappedBreaksTheWave()
+	public void DynamiteTappedBreaksTheWave()
 	{
 		using Play p = Reach(q => q.Find("Dynamite(Clone)") != null, 5);
 		System.Collections.Generic.List<TargetMark> wave = p.All<TargetMark>();
@@ -185,7 +185,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G9_DynamiteLeftAloneIsSuddenDeathAndAPauseHoldsIt()
+	public void DynamiteLeftAloneIsSuddenDeathAndAPauseHoldsIt()
 	{
 		using Play p = Reach(q => q.Find("Dynamite(Clone)") != null, 5);
 		p.Tap("PauseBtn(Clone)");
@@ -199,7 +199,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G10_BalloonAddsTime()
+	public void BalloonAddsTime()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_BALLOON, 1);
 		CountDownTimer timer = p.Find("CountDownTimer(Clone)").GetComponent<CountDownTimer>();
@@ -213,7 +213,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G10_BalloonLeftAloneFloatsAwayAfterThePause()
+	public void BalloonLeftAloneFloatsAwayAfterThePause()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_BALLOON, 1);
 		p.Tap("PauseBtn(Clone)");
@@ -226,7 +226,7 @@ public class WaveTests
 	}
 
 	[Fact]
-	public void G11_BigBearEndsTheRoundAsAWin()
+	public void BigBearEndsTheRoundAsAWin()
 	{
 		using Play p = Reach(TargetMarkControl.APPEAR_TYPE_BIG_BEAR, 3);
 		BigBearObj bear = p.All<BigBearObj>()[0];
