@@ -28,25 +28,25 @@ public class FakeMark : MonoBehaviour
 	public float RandTagetPosX()
 	{
 		// x is uniform in [0, 2.5] with a random sign, giving [-2.5, 2.5].
-		float rtb_High = Random.Range(0.0f, 2500.0f) / 1000.0f;
+		float randPos = Random.Range(0.0f, 2500.0f) / 1000.0f;
 		if(Random.Range(0, 2) == 0)
 		{
-			rtb_High *= -1;
+			randPos *= -1;
 		}
-		return rtb_High;
+		return randPos;
 	}
 	// Y軸処理
 	public float RandTagetPosY()
 	{
-		float rtb_High = Random.Range(0.0f, 1500.0f) / 1000.0f;
+		float randPos = Random.Range(0.0f, 1500.0f) / 1000.0f;
 		if(Random.Range(0, 2) == 0)
 		{
-			rtb_High *= -1;
+			randPos *= -1;
 		}
 		// y is in [-1.5, 1.5] shifted down by 2, giving [-3.5, -0.5], the lower part of the
 		// screen.
-		rtb_High -= 2;
-		return rtb_High;
+		randPos -= 2;
+		return randPos;
 	}
 
 }
