@@ -2274,14 +2274,14 @@ public class GameView : MonoBehaviour
         switch (scale)
         {
             case 0:
-                return 0;
+                return EnemyObj.PARTICLE_LV_1;
             case 1:
-                return 1;
+                return EnemyObj.PARTICLE_LV_2;
             case 2:
             case 3:
-                return 2;
+                return EnemyObj.PARTICLE_LV_3;
             default:
-                return 3;
+                return EnemyObj.PARTICLE_LV_4;
         }
     }
 
